@@ -1,0 +1,328 @@
+using System.Resources;
+using Microsoft.Win32;
+using System.Timers;
+using System.Drawing.Drawing2D;
+using Microsoft.VisualBasic;
+using System;
+using MyForm.Control;
+using System.Windows.Forms;
+
+namespace BrameTia
+{
+	public partial class AppForm : Form
+	{
+
+		#region Processing Current
+
+		void ProcessingCurrent()
+		{
+			if (!Processing_Undefine())
+				return;
+
+			if (Wp.ch_GetCurrent == 4 && Wp.OnOFF != 0)
+			{
+				Wp.ch_Kaprox = -1;
+				LangStrip_.StripEnabled(1, 15, false);
+				LangStrip_.StripEnabled(1, 0, false);
+				LangStrip_.StripEnabled(1, 1, false);
+				Disp_Massa_.Text = Lаnguage.Massa_OFF();
+				Key_OnTare_.Set(Lаnguage.Key_OnTare_Off(),Lаnguage.Key_Tare_Tip(),true);  
+				Calibre_.Enable = false;
+				Disp_Temp_.Text = Disp_Zero_.Text = Disp_NeedCal_.Text = Disp_Stab_.Text = "";
+				Disp_Temp_.Enable = false;
+				UnitStrip_.Enable = false;
+				Disp_Massa_.Enable = true;
+				SaveData_.Enable = false;
+				return;
+			}
+			
+			if (Wp.ch_Kaprox > 0)
+			{
+				LangStrip_.StripEnabled(1, 15, (Wp.LcdType != 0));
+				LangStrip_.StripEnabled(1, 0, (Wp.LcdType != 0));
+				LangStrip_.StripEnabled(1, 1, (Wp.LcdType != 0));
+			}
+
+			if (Wp.ch_GetCurrent > 0 && Wp.OnOFF != 0)
+				return;
+				
+			if (Wp.ch_GetCurrent > 0)
+            {
+            	
+            	if (Wp.ch_MeasId == 4)
+        		{
+        			MeasIdStringValidate = IdValidityString(Wp.MeasIdString);
+        			if(SampleID_.Text[SampleID_.Text.Length - 1] == ' ')
+        				IdMasked_Text = MeasIdStringValidate;
+        			Wp.ch_MeasId = 1;
+        		}
+
+				Key_OnTare_.Set(Lаnguage.Key_OnTare_Tare(), Lаnguage.Key_Tare_Tip(), true);
+				Disp_Zero_.Enable = Disp_Stab_.Enable = Disp_NeedCal_.Enable = true;
+				Disp_Massa_.Enable = true;
+				UnitStrip_.Enable = true;
+				
+				Calibre_.Enable = true;
+				SaveData_.Enable = true;
+				SaveData_.StripEnabled(0, 15, true);
+				Calibre_.StripEnabled(0, 15, true);
+				
+				Disp_Zero_.Text = "";
+				if (Wp.Zero != 0)
+				{
+					Disp_Zero_.Text = "⮞0⮜";
+					Disp_Stab_.Text = "";
+				}
+				if (Wp.Zero == 0)
+					Disp_Stab_.Text = (Wp.Stab == 0) ? "" : "⮞⮜";
+				Disp_Zero_.Enable = (Disp_Zero_.Text == "") ? false : true;
+				Disp_Stab_.Enable = (Disp_Stab_.Text == "") ? false : true;
+            	
+				if (Wp.NeedCalibre != 0)
+				{
+					Disp_NeedCal_.Text = "⯁";
+					Disp_NeedCal_.TipText = Lаnguage.Disp_NeedCaiibre();
+				}
+					
+				else
+				{
+					Disp_NeedCal_.Text = "";
+					Disp_NeedCal_.TipText = null;
+				}
+			}
+
+
+
+			if (Wp.ch_MeasGetData < 0)
+			{
+				SaveData_.StripEnabled(1, 15, false);
+				SaveData_.StripEnabled(2, 15, false);
+				SaveData_.StripEnabled(3, 15,false);
+				
+				SaveData_.TextItems(3, 15, Lаnguage.LoadMesasure_Text() + (((Wp.MeasAddress & 0x1FFF) * 100 / 8192).ToString("00")) + "%" );
+			}
+
+			if (Wp.ch_MeasGetData > 0)
+			{
+				SaveData_.StripEnabled(1, 15, ExcelStatusLaunch);
+				SaveData_.StripEnabled(2, 15, (HomeDirectory != null));
+				SaveData_.StripEnabled(3, 15, true);
+				SaveData_.TextItems(3, 15, Lаnguage.Calibre_Refreh());
+				Wp.ch_MeasGetData = 0;
+			}
+
+
+			if (Wp.ch_CalibreDate < 0)
+			{
+				Calibre_.StripEnabled(2, 15, false);
+				Calibre_.StripEnabled(3, 15, false);
+				Calibre_.StripEnabled(4, 15, false);
+				int ii = (Wp.Calibre_Point - 5376) / 32 * 4;
+				ii += Wp.Calibre_Address / 128 * 16;
+				Calibre_.TextItems(4, 15, Lаnguage.LoadMesasure_Text() + ii.ToString("00") + "%");
+			}
+
+			if (Wp.ch_CalibreDate == 4)
+			{
+				Calibre_.StripEnabled(2, 15, ExcelStatusLaunch);
+				Calibre_.StripEnabled(3, 15, (HomeDirectory != null));
+				Calibre_.StripEnabled(4, 15, true);
+				Calibre_.TextItems(4, 15, Lаnguage.Calibre_Refreh());
+			}
+
+			if(Wp.ch_MaxW > 0 && Wp.IntWCal > 50000 && Wp.IntWCal < 100000000) 
+				Calibre_.StripEnabled(1, 15, true);
+
+			if (Wp.ch_GetCurrent == 4)
+			{
+				Disp_Temp_.Text = (Wp.Temp / 1000.0).ToString("F1") + " ºС";
+				Disp_Temp_.Enable = true;
+
+				int unit = (Wp.ch_CfgFlag >= 0) ? Math.Min(6, Wp.Unit) : -1; 
+				if (Wp.WeightMode == 0 && unit >= 0)
+				{
+					for (int a = 0; a < 7; a++)
+						UnitStrip_.ChekBox(a, 15, (a == unit) ? true : false);
+
+					UnitStrip_.Text = Lаnguage.Measure_Value(Wp.WeightMode) + " - " + Lаnguage.Unit_Value(unit);
+				}
+				if (Wp.WeightMode > 0)
+					UnitStrip_.Text = Lаnguage.Measure_Value(Wp.WeightMode);
+
+				if (Wp.Max != 0)
+				{
+					Disp_Massa_.Text = Lаnguage.Massa_MAX();
+					return;
+				}
+				if (Wp.Min != 0)
+				{
+					Disp_Massa_.Text = Lаnguage.Massa_MIN();
+					return;
+				}
+
+				uint data = Wp.Massa;
+				int mDot = 0;
+
+				if (Wp.ch_DotBits > 0 && Wp.ch_CfgFlag > 0)
+				{
+					mDot = (Wp.CfgFlag_range == 0) ? Wp.DotMult : Wp.DotMult2;
+				}
+
+				switch (unit)
+				{
+					case 1:
+						mDot = mDot + 3;
+						break;
+					case 2:
+						mDot = mDot - 1;
+						break;
+					case 3:
+						mDot = mDot + 3;
+						break;
+					case 4:
+						mDot = mDot + 2;
+						break;
+					case 5:
+						mDot = mDot + 2;
+						break;
+					case 6:
+						mDot = mDot - 1;
+						break;
+					case 7:
+						mDot = mDot;
+						break;
+				}
+
+				string stMassa;
+				switch (mDot)
+				{
+					case 1:
+						stMassa = String.Format("{0:d}.{1:d1} ", data / 10, data % 10);
+						break;
+					case 2:
+						stMassa = String.Format("{0:d}.{1:d2} ", data / 100, data % 100);
+						break;
+					case 3:
+						stMassa = String.Format("{0:d}.{1:d3} ", data / 1000, data % 1000);
+						break;
+					case 4:
+						stMassa = String.Format("{0:d}.{1:d4} ", data / 10000, data % 10000);
+							break;
+					case 5:
+						stMassa = String.Format("{0:d}.{1:d5} ", data / 100000, data % 100000);
+						break;
+					case 6:
+						stMassa = String.Format("{0:d}.{1:d6} ", data / 1000000, data % 1000000);
+						break;
+					case 7:
+						stMassa = String.Format("{0:d}.{1:d7} ", data / 10000000, data % 10000000);
+						break;
+					default:
+						stMassa = String.Format("{0:d} ", data);
+						break;
+				}
+				stMassa = ((data == 0) ? 0 : Wp.Znak) == 1 ? ("-" + stMassa) : stMassa;
+
+				switch (Wp.WeightMode)
+				{
+                    case 0:
+						Disp_Massa_.Text = stMassa + Lаnguage.Unit_Engl(unit);
+						break;
+					case 1:
+						Disp_Massa_.Text = Wp.AltValue.ToString("D") + " " + Lаnguage.AltMeasure_Value(Wp.WeightMode);
+						break;
+					case 2:
+						Disp_Massa_.Text = (Wp.AltValue / 100.0).ToString("F2") + " " + Lаnguage.AltMeasure_Value(Wp.WeightMode);
+						break;
+					case 3:
+					case 4:
+                    case 5:
+                    case 6:
+                        Disp_Massa_.Text = stMassa + Lаnguage.Unit_Engl(unit);
+						break;
+
+					default:
+						Disp_Massa_.Text = stMassa + " ??";
+						break;
+				}
+			}
+		}
+
+		void Disp_Massa_MouseClick_(object sender, MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Right)
+			{
+				System.Windows.Forms.Clipboard.Clear();
+				System.Windows.Forms.Clipboard.SetText(Disp_Massa_.Text);
+			}
+			if (e.Button == MouseButtons.Left)
+				SaveCurrentValue_Click_(null, null);
+		}
+
+		void UnitStrip0_Click_(object sender, EventArgs e)
+		{
+			int v = 60000 - 17670;
+			
+			if (sender == UnitStrip0)
+				v = (int)0;
+			if (sender == UnitStrip1)
+				v = (int)1;
+			if (sender == UnitStrip2)
+				v = (int)2;
+			if (sender == UnitStrip3)
+				v = (int)3;
+			if (sender == UnitStrip4)
+				v = (int)4;
+			if (sender == UnitStrip5)
+				v = (int)5;
+			if (sender == UnitStrip6)
+				v = (int)6;
+			if (60000 - 17670 == v)
+				return;
+
+			if (v < 0) 
+				return;
+			if (Wp.Unit == v)
+				return;
+				
+			Cursor saveC = WaitMainsDisable();
+			
+			byte[] wrdata = new byte[4];
+			Array.Clear(wrdata,0,wrdata.Length);
+            wrdata[0] = (byte)(7 & v);
+            
+			Wp.NeedCmd(wrdata, 4356, 0x5257, 1, false);
+
+			Pict_Logo.Focus();
+			WaitMainsEnable(saveC, 333);
+		}
+
+		#endregion
+
+	#region
+
+		string ConvertUInt64toString(ulong u64)
+		{
+			string st = "";
+			{  byte u8;
+				for (int i = 0; i < 7; i++)
+				{
+					u8 = (byte)(u64 & 0xFF);
+					u64 = u64 >> 8;
+					if (u8 == 0)
+						continue;
+					if (u8 > 90)
+						u8 = (byte)'-';
+					else if (u8 < 45)
+						u8 = (byte)'-';
+					else if (!(char.IsDigit((char)u8) || (u8 >= 65)))
+						u8 = (byte)'-';
+					st = st + ((char)u8).ToString();
+				}
+			}
+			return st;
+		}
+
+	#endregion
+    }
+}
