@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace MyForm
 {
-    internal class Control
+    namespace Control
     {
         public class App_Text
         {

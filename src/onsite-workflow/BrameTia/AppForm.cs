@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Formatters.Binary;
-using Cylelix.Usb.Ws9251_st;
-using Languages.BrameTia.Lng;
-using JsonWp6;
+using Languages.BrameTia;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace BrameTia
