@@ -8,6 +8,21 @@ namespace BrameTia
 {
     public partial class AppForm : Form
     {
+        // Excel can be started: its exports are offered
+        private bool ExcelCanLaunch()
+        {
+            try
+            {
+                Excel.Application excel = new Excel.Application();
+                excel.Quit();
+                return true;
+            }
+            catch (COMException)
+            {
+                return false;
+            }
+        }
+
 		private void SaveCalibreExcel_Click_(object sender, EventArgs e)
 		{
 			Excel.Application excel = new Excel.Application();

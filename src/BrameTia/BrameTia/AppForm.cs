@@ -1,4 +1,5 @@
 using System.Resources;
+using System.Drawing;
 using Microsoft.Win32;
 using System.Timers;
 using System.Drawing.Drawing2D;
@@ -295,6 +296,99 @@ namespace BrameTia
 
 			Pict_Logo.Focus();
 			WaitMainsEnable(saveC, 333);
+		}
+
+		// Not connected: the balance does not answer
+		bool Processing_Undefine()
+		{
+			if (Wp.ch_GetCurrent >= 0)
+				return true;
+
+			Disp_Massa_.Text = Lаnguage.DevsHandle0();
+			Disp_Temp_.Text = Disp_Zero_.Text = Disp_NeedCal_.Text = Disp_Stab_.Text = "";
+			Disp_Temp_.Enable = Disp_Zero_.Enable = Disp_NeedCal_.Enable = Disp_Stab_.Enable = false;
+			UnitStrip_.Enable = false;
+			Calibre_.Enable = false;
+			SaveData_.Enable = false;
+			return false;
+		}
+
+		// Identification of the selected balance, in the tooltip of the balances menu
+		void ProcessingIdent()
+		{
+			if (Usb_DevicePath.Count == 0 || Wp.ch_MaxW <= 0 || Wp.ch_DotBits <= 0 || Wp.ch_CfgFlag2 <= 0)
+			{
+				HidFound_.TipText = null;
+				return;
+			}
+
+			string Mass(int digits, int dots) => ((decimal)digits / (decimal)Math.Pow(10, dots)).ToString("F" + dots) + " " + Lаnguage.Unit_Engl(0);
+
+			HidFound_.TipText = Lаnguage.Ident_Model() + Usb_ModelID[HidSelected] + "-" + Usb_ModelWeight[HidSelected] + " / " + ConvertUInt64toString(Wp.BalanceId) + Environment.NewLine +
+				Lаnguage.Ident_HwSw() + Usb_HwDate[HidSelected] + Environment.NewLine +
+				Lаnguage.Ident_Ver() + Usb_Ver[HidSelected] + Environment.NewLine +
+				Lаnguage.Ident_Wrange() + " " + Mass(Wp.MaxMassa, Wp.DotMult) + ((Wp.MaxMassa2 > 0) ? " / " + Mass(Wp.MaxMassa2, Wp.DotMult2) : "") + Environment.NewLine +
+				Lаnguage.Ident_DigitsAP() + " " + Wp.DotMult + ((Wp.MaxMassa2 > 0) ? " / " + Wp.DotMult2 : "") + Environment.NewLine +
+				Lаnguage.Ident_ExCal() + " " + Mass(Wp.WCal, Wp.DotMult) + Environment.NewLine +
+				Lаnguage.Ident_IntW() + " " + ((Wp.IntWCal > 50000 && Wp.IntWCal < 100000000) ? Mass(Wp.IntWCal, Wp.DotMult) : Lаnguage.Ident_WCal()) + Environment.NewLine +
+				Lаnguage.Ident_CalibreN() + " " + Wp.Ncal +
+				Lаnguage.Ident_Epilog();
+		}
+
+		// The balance's clock in the title of the time menu
+		void ProcessingTime()
+		{
+			bool known = Wp.ch_Time > 0 && Wp.ch_GetCurrent > 0;
+			TimeStrip_.Enable = known;
+			TimeStrip_.StripEnabled(0, 15, known);
+			TimeStrip_.Text = known ? Weight.Wpoll.ParseDate_try(Wp.Device_Date).ToString("dd.MM.yyyy HH:mm:ss") : Lаnguage.SettingTime();
+		}
+
+		// Auto power off, minutes: ModeStrip line 8
+		static readonly uint[] OffTimerMinutes = { 30, 60, 120, 240 };
+
+		// Settings of the balance as it reads them back: check marks of ModeStrip and of the balance's language
+		void ProcessingMode()
+		{
+			ModeStrip_.Enable = Wp.ch_CfgFlag > 0 && Wp.ch_GetCurrent > 0 && Wp.OnOFF == 0;
+			if (Wp.ch_CfgFlag <= 0)
+				return;
+
+			ModeStrip_.ChekBox(0, 15, Wp.CfgFlag_0 != 0);
+			ModeStrip_.ChekBox(1, 15, Wp.CfgFlag_buzz != 0);
+			ModeStrip_.ChekBox(2, 0, Wp.CfgFlag_aLight != 0);
+			ModeStrip_.ChekBox(2, 1, Wp.CfgFlag_aLight == 0 && Wp.CfgFlag_light != 0);
+			ModeStrip_.ChekBox(2, 2, Wp.CfgFlag_aLight == 0 && Wp.CfgFlag_light == 0);
+			ModeStrip_.ChekBox(3, 0, Wp.CfgFlag_range == 0);
+			ModeStrip_.ChekBox(3, 1, Wp.CfgFlag_range != 0);
+			for (int i = 0; i < 4; i++)
+				ModeStrip_.ChekBox(4, i, Wp.ch_DotBits > 0 && Wp.StableBit == i);
+			ModeStrip_.ChekBox(5, 0, Wp.CfgFlag_fast == 0);
+			ModeStrip_.ChekBox(5, 1, Wp.CfgFlag_fast != 0);
+			ModeStrip_.ChekBox(6, 15, Wp.CfgFlag_add != 0);
+			ModeStrip_.ChekBox(7, 15, Wp.CfgFlag_avtoc != 0);
+			for (int i = 0; i < 4; i++)
+				ModeStrip_.ChekBox(8, i, Wp.ch_OffTimer > 0 && Wp.OffTimer == OffTimerMinutes[i]);
+			ModeStrip_.ChekBox(9, 0, Wp.CfgFlag_stream != 0);
+			ModeStrip_.ChekBox(9, 1, Wp.CfgFlag_stablePrint != 0);
+			ModeStrip_.ChekBox(9, 2, Wp.CfgFlag_stable0Print != 0);
+
+			LangStrip_.ChekBox(1, 0, Wp.LcdLang == 0);
+			LangStrip_.ChekBox(1, 1, Wp.LcdLang != 0);
+		}
+
+		// The load as a column against the range of the balance
+		void pict_Column_Paint_(object sender, PaintEventArgs e)
+		{
+			if (Wp == null || Wp.ch_GetCurrent <= 0 || Wp.OnOFF != 0 || Wp.ch_MaxW <= 0)
+				return;
+			int max = (Wp.CfgFlag_range == 0) ? Wp.MaxMassa : Wp.MaxMassa2;
+			if (max <= 0)
+				return;
+
+			double part = (Wp.Max != 0) ? 1 : (Wp.Znak != 0) ? 0 : Math.Min(1.0, (double)Wp.Massa / max);
+			int height = (int)(pict_Column.ClientSize.Height * part);
+			e.Graphics.FillRectangle((Wp.Max != 0) ? Brushes.Red : Brushes.SeaGreen, 0, pict_Column.ClientSize.Height - height, pict_Column.ClientSize.Width, height);
 		}
 
 		#endregion

@@ -155,6 +155,7 @@ namespace BrameTia
     private System.ComponentModel.IContainer? components = null;
     
     public static UsbHids.HidsSearch? HidsFound = null;
+    public static UsbHids.Hids UsbHIDs = new UsbHids.Hids();
     private System.Threading.Mutex? MUTEX = default!;
 
     public Wpoll Wp = default!;
@@ -261,6 +262,7 @@ namespace BrameTia
 
       HidsFound = new HidsSearch( @"PSE WeightA Controller" );
       this.HomeDirectory = this.HomeDirectory = MyUtil.ByteWord.SetHomeDirectory( out this.HomeDirectoryError );
+      this.ExcelStatusLaunch = this.ExcelCanLaunch();
 
       this.Hide();
       LogoScreen.LogoScreenShow();
@@ -451,7 +453,9 @@ namespace BrameTia
       this.ModeStrip_.TextItems( 9 , 0 , this.Lаnguage.Strip_Stream_Permanet() );
       this.ModeStrip_.TextItems( 9 , 1 , this.Lаnguage.Strip_Stream_Print() );
       this.ModeStrip_.TextItems( 9 , 2 , this.Lаnguage.Strip_Stream_0() );
+      this.ModeStrip_.TextItems( 10 , 15 , this.Lаnguage.Mode_Update() );
       for ( Int32 i = 0; i < 9; i++ ) for ( Int32 j = 0; j < 16; j++ ) this.ModeStrip_.StripEnabled( i , j , true );
+      this.ModeStrip_.StripEnabled( 10 , 15 , true );
       
       this.SampleID_.Text = this.Lаnguage.ID_Weight();
       this.SampleID_.TipText = this.Lаnguage.ID_Weight();

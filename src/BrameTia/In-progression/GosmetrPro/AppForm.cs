@@ -1,5 +1,6 @@
 using MyForm.Control;
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Weight;
@@ -52,6 +53,15 @@ namespace BrameTia
         #endregion
 
         #region Id Sample actions
+
+        // Alphabet of the sample ID, in the order the scroll bar steps through it
+        private static readonly String Letter = "-0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+
+        // Field colours: no balance, changed and not yet written, as the balance holds it, refused key
+        private static readonly Color IdColorUndef = Color.LightGray;
+        private static readonly Color IdColorChange = Color.Khaki;
+        private static readonly Color IdColorNormal = Color.White;
+        private static readonly Color IdColorError = Color.Red;
 
         // Id's appearance 
         private void Id_Show()

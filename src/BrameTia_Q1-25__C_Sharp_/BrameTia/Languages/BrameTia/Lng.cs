@@ -319,6 +319,12 @@ namespace Languages.BrameTia
 			return "up to ";
 		}
 
+		public string Mode_Update()
+		{
+			if (_Lаnguage is (int)Lang.Rus) return "Обновление ПО";
+			return "Software update";
+		}
+
 		public string Mode_ZeroAuto_Text()
 		{
 			if (_Lаnguage is (int)Lang.Rus) return "Слежение за 0";
