@@ -1,0 +1,26 @@
+using Languages.BrameTia;
+using Xunit;
+
+namespace BrameTia.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void J1_WithoutBalance_WindowShowsNotConnected()
+        {
+            var Lаnguage = new Lng();
+            using (var app = new App(0))
+            {
+                Assert.Equal(Lаnguage.AppName(), app.Do(() => app.Form.Text));
+                app.Until(() => app.Text("Disp_Massa") == Lаnguage.DevsHandle0() && app.Text("Key_OnTare") == Lаnguage.Key_Reload());
+                Assert.Equal(Lаnguage.DevsHandle0(), app.Item("HidsStripItem"));
+                Assert.Equal(Lаnguage.Mode_Text(), app.Item("ModeStripItem"));
+                Assert.Equal(Lаnguage.SettingTime(), app.Item("TimeStripMenuItem"));
+                Assert.Equal("Язык / Language", app.Item("LangStripItem"));
+                Assert.Equal(Lаnguage.Calibre_Text(), app.Item("CalibreToolStripMenuItem"));
+                Assert.Equal(Lаnguage.SaveMesasure_Text(), app.Item("toolStripMenuItem1"));
+                Assert.Equal(Lаnguage.Unit_Text(), app.Item("UnitStripItem"));
+            }
+        }
+    }
+}
