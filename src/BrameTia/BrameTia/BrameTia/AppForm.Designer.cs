@@ -362,6 +362,7 @@ namespace BrameTia
             this.HidsStrip.Dock = System.Windows.Forms.DockStyle.Fill;
             this.HidsStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.HidsStripItem });
             this.HidsStrip.Name = "HidsStrip";
+            this.HidsStrip.MouseUp += new System.Windows.Forms.MouseEventHandler(this.HidsStripItem_MouseUp);
             // 
             // HidsStripItem
             // 

@@ -1,0 +1,35 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace BrameTia.Tests
+{
+    public class BalancesMenuTests
+    {
+        [Fact]
+        public void J2_EachBalanceIsListedAndAnotherCanBeChosen()
+        {
+            using (var app = new App(2, 1.5, 2.25))
+            {
+                app.Until(() => app.Text("Disp_Massa") == "1.500 g");
+                Assert.Equal("VLTE-310 / 26001001 / 2.1.07", app.Item("HidsStripItem_00"));
+                Assert.Equal("VLTE-310 / 26001002 / 2.1.07", app.Item("HidsStripItem_01"));
+                Assert.Equal(app.Item("HidsStripItem_00"), app.Item("HidsStripItem"));
+                app.Until(() => app.Do(() => app.Field<ToolStripMenuItem>("HidsStripItem_00").Checked));
+
+                app.Click("HidsStripItem_01");
+                app.Until(() => app.Text("Disp_Massa") == "2.250 g");
+                Assert.Equal(app.Item("HidsStripItem_01"), app.Item("HidsStripItem"));
+                Assert.True(app.Do(() => app.Field<ToolStripMenuItem>("HidsStripItem_01").Checked && !app.Field<ToolStripMenuItem>("HidsStripItem_00").Checked));
+
+                app.Until(() => app.Do(() => app.Field<MyForm.Control.App_MenuStrip>("HidFound_").TipText?.Contains("BAL0002") == true));
+                string identification = app.Do(() => app.Field<MyForm.Control.App_MenuStrip>("HidFound_").TipText);
+                Assert.Contains("Микропрограмма 63210415", identification);
+                Assert.Contains("НПВ 310.000 g / 62.0000 g", identification);
+                Assert.Contains("Внутренняя гиря 100.000 g", identification);
+
+                app.Raise("HidsStrip", "OnMouseUp", App.Mouse(MouseButtons.Right));
+                app.Until(() => Clipboard.GetText() == identification, 5);
+            }
+        }
+    }
+}
