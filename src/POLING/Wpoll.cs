@@ -357,11 +357,11 @@ namespace Weight
                     {
 
                         var temp = BitConverter.ToUInt32(DataRead, i * 8 + 4);
-                        MeasWeight[mod16] = (int)temp & 0xffffff;
-                        if ((temp & 0x80000000) != 0) MeasWeight[mod16] = 0 - MeasWeight[mod16];
-                        MeasDots[mod16] = (byte)((temp >> 28) & 0x07);
-                        MeasUnit[mod16] = (byte)((temp >> 24) & 0x0f);
-                        MeasDate[mod16] = BitConverter.ToUInt32(DataRead, i * 8 + 8);
+                        MeasWeight[mod16 * 2 + i] = (int)temp & 0xffffff;
+                        if ((temp & 0x80000000) != 0) MeasWeight[mod16 * 2 + i] = 0 - MeasWeight[mod16 * 2 + i];
+                        MeasDots[mod16 * 2 + i] = (byte)((temp >> 28) & 0x07);
+                        MeasUnit[mod16 * 2 + i] = (byte)((temp >> 24) & 0x0f);
+                        MeasDate[mod16 * 2 + i] = BitConverter.ToUInt32(DataRead, i * 8 + 8);
                     }
             }
             if (Usb_HwDateUInt32 < Usb_HwDateId) NoID();
