@@ -52,10 +52,10 @@ namespace BrameTia.Tests
             app.Until(() => app.Do(() => app.Field<ToolStripMenuItem>("SaveData2").Enabled), 120);
             App.Load(44.4);
             Shows("44.400 g");
-            app.Raise("Disp_Massa", "OnMouseClick", App.Mouse(MouseButtons.Right));
+            app.Raise("Disp_Massa", "OnMouseUp", App.Mouse(MouseButtons.Right));
             app.Until(() => Clipboard.GetText() == "44.400 g", 5);
 
-            app.Raise("Disp_Massa", "OnMouseClick", App.Mouse(MouseButtons.Left));
+            app.Raise("Disp_Massa", "OnMouseUp", App.Mouse(MouseButtons.Left));
             app.Click("SaveCurrentValue");
             string sample = Wp.MeasIdString;
             app.Click("SaveData2");

@@ -50,17 +50,6 @@ namespace BrameTia.Tests
         }
 
         [Fact]
-        public void J3_PollReconnectsWhenTheBalanceComesBack()
-        {
-            App.Load(7);
-            Shows("7.000 g");
-            System.IO.File.Delete(App.LoadFile);
-            Shows(Lаnguage.DevsHandle0());
-            App.Load(8);
-            Shows("8.000 g");
-        }
-
-        [Fact]
         public void J3_BalanceClockIsShownInTheTimeMenu()
         {
             app.Until(() => app.Field<Wpoll>("Wp").ch_Time > 0);

@@ -222,11 +222,11 @@ namespace BrameTia
             // Disp_Massa
             // 
             this.Disp_Massa.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.Disp_Massa.Font = new System.Drawing.Font("Microsoft Sans Serif", 40F, System.Drawing.FontStyle.Bold);
+            this.Disp_Massa.Font = new System.Drawing.Font("Microsoft Sans Serif", 32F, System.Drawing.FontStyle.Bold);
             this.Disp_Massa.Name = "Disp_Massa";
             this.Disp_Massa.TabIndex = 0;
             this.Disp_Massa.UseVisualStyleBackColor = true;
-            this.Disp_Massa.MouseClick += new System.Windows.Forms.MouseEventHandler(this.Disp_Massa_MouseClick);
+            this.Disp_Massa.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Disp_Massa_MouseClick);
             // 
             // Disp_Zero
             // 

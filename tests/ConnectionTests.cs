@@ -3,7 +3,8 @@ using Xunit;
 
 namespace BrameTia.Tests
 {
-    public class BalancesMenuTests
+    /// <summary>Finding balances, choosing one and finding it again: each test starts the program on balances of its own.</summary>
+    public class ConnectionTests
     {
         [Fact]
         public void J2_EachBalanceIsListedAndAnotherCanBeChosen()
@@ -29,6 +30,19 @@ namespace BrameTia.Tests
 
                 app.Raise("HidsStrip", "OnMouseUp", App.Mouse(MouseButtons.Right));
                 app.Until(() => Clipboard.GetText() == identification, 5);
+            }
+        }
+
+        [Fact]
+        public void J3_PollReconnectsWhenTheBalanceComesBack()
+        {
+            using (var app = new App(1, 7))
+            {
+                app.Until(() => app.Text("Disp_Massa") == "7.000 g");
+                System.IO.File.Delete(App.LoadFile);
+                app.Until(() => app.Text("Disp_Massa") == new Languages.BrameTia.Lng().DevsHandle0());
+                App.Load(8);
+                app.Until(() => app.Text("Disp_Massa") == "8.000 g");
             }
         }
     }
