@@ -40,6 +40,16 @@ namespace BrameTia.Tests
         {
             App.Load(155);
             Shows("155.000 g");
+            ColumnIsHalfFull();
+            app.Click("UnitStrip4");
+            app.Until(() => app.Text("Disp_Massa").EndsWith(" oz"));
+            ColumnIsHalfFull();
+            app.Click("UnitStrip0");
+            Shows("155.000 g");
+        }
+
+        private void ColumnIsHalfFull()
+        {
             using (var picture = new Bitmap(app.Do(() => app.Field<PictureBox>("pict_Column").ClientSize.Width), app.Do(() => app.Field<PictureBox>("pict_Column").ClientSize.Height)))
             {
                 using (var graphics = Graphics.FromImage(picture))

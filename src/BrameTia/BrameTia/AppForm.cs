@@ -386,7 +386,8 @@ namespace BrameTia
 			if (max <= 0)
 				return;
 
-			double part = (Wp.Max != 0) ? 1 : (Wp.Znak != 0) ? 0 : Math.Min(1.0, (double)Wp.Massa / max);
+			double[] toGram = { 1, 1, 10 / 5.0, 453.59237 / 1000, 28.349523125 / 100, 31.1034768 / 100, 10 / 15.4323584 }; // g, kg, ct, lb, oz, ozt, GN digits as shown, to the range's gram digits
+			double part = (Wp.Max != 0) ? 1 : (Wp.Znak != 0) ? 0 : Math.Min(1.0, Wp.Massa * toGram[Math.Min(6, Wp.Unit)] / max);
 			int height = (int)(pict_Column.ClientSize.Height * part);
 			e.Graphics.FillRectangle((Wp.Max != 0) ? Brushes.Red : Brushes.SeaGreen, 0, pict_Column.ClientSize.Height - height, pict_Column.ClientSize.Width, height);
 		}

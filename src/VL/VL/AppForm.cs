@@ -172,7 +172,7 @@ namespace BrameTia
                     (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? (";Идентификатор измерения (Measurement IDENT)"):""));
                 {
                     int ic = 0, iq = 1;
-                    for (; ic < Wp.DateCalibre.Length; ic++)
+                    for (; ic < Wp.MeasDate.Length; ic++)
                     {
                         DateTime T = Wpoll.ParseDate_try(Wp.MeasDate[ic]);
                         if (T.Year >= 2010)
