@@ -377,6 +377,9 @@ namespace BrameTia
 			LangStrip_.ChekBox(1, 1, Wp.LcdLang != 0);
 		}
 
+		// Digits of the load as shown in g, kg, ct, lb, oz, ozt, GN, to the range's gram digits
+		static readonly double[] ColumnToGram = { 1, 1, 10 / 5.0, 453.59237 / 1000, 28.349523125 / 100, 31.1034768 / 100, 10 / 15.4323584 };
+
 		// The load as a column against the range of the balance
 		void pict_Column_Paint_(object sender, PaintEventArgs e)
 		{
@@ -386,8 +389,7 @@ namespace BrameTia
 			if (max <= 0)
 				return;
 
-			double[] toGram = { 1, 1, 10 / 5.0, 453.59237 / 1000, 28.349523125 / 100, 31.1034768 / 100, 10 / 15.4323584 }; // g, kg, ct, lb, oz, ozt, GN digits as shown, to the range's gram digits
-			double part = (Wp.Max != 0) ? 1 : (Wp.Znak != 0) ? 0 : Math.Min(1.0, Wp.Massa * toGram[Math.Min(6, Wp.Unit)] / max);
+			double part = (Wp.Max != 0) ? 1 : (Wp.Znak != 0) ? 0 : Math.Min(1.0, Wp.Massa * ColumnToGram[Math.Min(6, Wp.Unit)] / max);
 			int height = (int)(pict_Column.ClientSize.Height * part);
 			e.Graphics.FillRectangle((Wp.Max != 0) ? Brushes.Red : Brushes.SeaGreen, 0, pict_Column.ClientSize.Height - height, pict_Column.ClientSize.Width, height);
 		}
