@@ -105,7 +105,8 @@ namespace BrameTia.Tests
         public void J8_TimeMenuSetsTheBalanceClockToThePc()
         {
             Wp.NeedCmd(BitConverter.GetBytes(Packed(DateTime.Now.AddHours(-5))), 41456, 0x5257, 4, false);
-            app.Until(() => Wpoll.ParseDate_try(Wp.Device_Date) < DateTime.Now.AddHours(-4));
+            app.Until(() => Math.Abs((Wpoll.ParseDate_try(Wp.Device_Date) - DateTime.Now.AddHours(-5)).TotalSeconds) < 5
+                            && app.Do(() => app.Field<MenuStrip>("TimeStrip").Enabled && app.Field<ToolStripMenuItem>("TimeStripMenuItem0").Enabled));
             app.Click("TimeStripMenuItem0");
             app.Until(() => Math.Abs((Wpoll.ParseDate_try(Wp.Device_Date) - DateTime.Now).TotalSeconds) < 5);
             app.Until(() => app.Item("TimeStripMenuItem").StartsWith(DateTime.Now.ToString("dd.MM.yyyy HH:")));
