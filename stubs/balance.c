@@ -8,6 +8,8 @@
  * BRAMETIA_LOAD      a file with the load on the pan in grams, one line a balance (the last line serves the
  *                    rest), read again at each GetCurrent; while it is set and the file is missing, the
  *                    balances are unplugged. Unset: the pans are empty.
+ * BRAMETIA_OTHER_HIDS how many HID devices of another kind are listed before the balances (default 0): they
+ *                    take output reports and never answer one; a read waits a minute and gets nothing.
  */
 #include <math.h>
 #include <pthread.h>
@@ -16,6 +18,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <time.h>
+#include <unistd.h>
 
 #define MAX_BALANCES 16
 #define MAX_HANDLES 256
@@ -46,7 +49,7 @@ typedef struct {
 } balance;
 
 static balance balances[MAX_BALANCES];
-static int attached, made;
+static int attached, made, others;
 static int handle_balance[MAX_HANDLES];
 static uint8_t answer[MAX_HANDLES][REPORT];
 static int answered[MAX_HANDLES];
@@ -160,7 +163,8 @@ static void make_balance(int k)
 
 static void count_balances(void)
 {
-    const char *n = getenv("BRAMETIA_BALANCES");
+    const char *n = getenv("BRAMETIA_BALANCES"), *o = getenv("BRAMETIA_OTHER_HIDS");
+    others = o ? atoi(o) : 0;
     attached = n ? atoi(n) : 1;
     attached = attached < 0 ? 0 : attached > MAX_BALANCES ? MAX_BALANCES : attached;
     for (; made < attached; made++)
@@ -356,15 +360,17 @@ void HidD_GetHidGuid(uint8_t *guid)
 
 int HidD_GetProductString(intptr_t handle, uint8_t *buffer, int length)
 {
-    static const char name[] = "PSE WeightA Controller";
-    if (slot_of(handle) < 0 || length < (int)sizeof name * 2)
+    static const char name[] = "PSE WeightA Controller", other[] = "USB Input Device";
+    int slot = slot_of(handle);
+    if (slot < 0 || length < (int)sizeof name * 2)
         return 0;
-    for (int i = 0; i < (int)sizeof name; i++)
-        put16(buffer + 2 * i, (uint8_t)name[i]);
+    const char *product = handle_balance[slot] < 0 ? other : name;
+    for (int i = 0; i <= (int)strlen(product); i++)
+        put16(buffer + 2 * i, (uint8_t)product[i]);
     return 1;
 }
 
-/* setupapi.dll: the device list is the attached balances */
+/* setupapi.dll: the device list is the other HID devices, then the attached balances */
 
 intptr_t SetupDiGetClassDevs(const uint8_t *guid, void *enumerator, void *parent, int flags)
 {
@@ -376,9 +382,9 @@ intptr_t SetupDiGetClassDevs(const uint8_t *guid, void *enumerator, void *parent
 
 int SetupDiEnumDeviceInterfaces(intptr_t list, void *info, const uint8_t *guid, int index, uint8_t *data)
 {
-    if (index < 0 || index >= attached)
+    if (index < 0 || index >= others + attached)
         return 0;
-    memcpy(data + 20, &index, sizeof index); /* SpDeviceInterfaceData.Flags: which balance */
+    memcpy(data + 20, &index, sizeof index); /* SpDeviceInterfaceData.Flags: which device */
     return 1;
 }
 
@@ -387,7 +393,8 @@ int SetupDiGetDeviceInterfaceDetail(intptr_t list, const uint8_t *data, uint16_t
     char path[64];
     int index;
     memcpy(&index, data + 20, sizeof index);
-    int n = snprintf(path, sizeof path, "\\\\?\\hid#brametia_balance#%d", index);
+    int n = index < others ? snprintf(path, sizeof path, "\\\\?\\hid#brametia_other#%d", index)
+                           : snprintf(path, sizeof path, "\\\\?\\hid#brametia_balance#%d", index - others);
     *required = (n + 3) * 2;
     if (size < n + 3)
         return 0;
@@ -401,7 +408,7 @@ int SetupDiDestroyDeviceInfoList(intptr_t list)
     return 1;
 }
 
-/* kernel32.dll: a balance opened by its path is a handle of its own */
+/* kernel32.dll: a device opened by its path is a handle of its own (balance -1: another HID device) */
 
 intptr_t CreateFile(const char *name, uint32_t access, uint32_t share, void *security, uint32_t disposition,
                     uint32_t flags, uint32_t template_file)
@@ -411,9 +418,9 @@ intptr_t CreateFile(const char *name, uint32_t access, uint32_t share, void *sec
     pthread_mutex_lock(&lock);
     if (made == 0)
         count_balances();
-    if (hash && strstr(name, "brametia_balance") && plugged()) {
-        int k = atoi(hash + 1);
-        if (k >= 0 && k < attached) {
+    if (hash && (strstr(name, "brametia_balance") || strstr(name, "brametia_other")) && plugged()) {
+        int k = strstr(name, "brametia_other") ? -1 : atoi(hash + 1);
+        if (k >= -1 && k < attached) {
             int slot = next_handle++ % MAX_HANDLES;
             handle_balance[slot] = k;
             answered[slot] = 0;
@@ -429,7 +436,8 @@ int WriteFile(intptr_t handle, const uint8_t *buffer, uint32_t length, int32_t *
     int slot = slot_of(handle), ok = 0;
     pthread_mutex_lock(&lock);
     if (slot >= 0 && length >= REPORT && handle_balance[slot] < attached && plugged()) {
-        exchange(slot, buffer + 1);
+        if (handle_balance[slot] >= 0)
+            exchange(slot, buffer + 1);
         *written = REPORT;
         ok = 1;
     }
@@ -440,8 +448,12 @@ int WriteFile(intptr_t handle, const uint8_t *buffer, uint32_t length, int32_t *
 int ReadFile(intptr_t handle, uint8_t *buffer, uint32_t length, int32_t *read, void *overlapped)
 {
     int slot = slot_of(handle), ok = 0;
-    pthread_mutex_lock(&lock);
     *read = 0;
+    if (slot >= 0 && handle_balance[slot] < 0) {
+        sleep(60);
+        return 0;
+    }
+    pthread_mutex_lock(&lock);
     if (slot >= 0 && length >= REPORT && plugged()) {
         if (answered[slot]) {
             memcpy(buffer, answer[slot], REPORT);

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,8 +10,11 @@ namespace BrameTia.Tests
         [Fact]
         public void J2_EachBalanceIsListedAndAnotherCanBeChosen()
         {
+            // listed first, a HID device of another kind that never answers: the search passes it over
+            Environment.SetEnvironmentVariable("BRAMETIA_OTHER_HIDS", "1");
             using (var app = new App(2, 1.5, 2.25))
             {
+                Environment.SetEnvironmentVariable("BRAMETIA_OTHER_HIDS", null);
                 app.Until(() => app.Text("Disp_Massa") == "1.500 g");
                 Assert.Equal("VLTE-310 / 26001001 / 2.1.07", app.Item("HidsStripItem_00"));
                 Assert.Equal("VLTE-310 / 26001002 / 2.1.07", app.Item("HidsStripItem_01"));
@@ -31,6 +35,18 @@ namespace BrameTia.Tests
                 app.Raise("HidsStrip", "OnMouseUp", App.Mouse(MouseButtons.Right));
                 app.Until(() => Clipboard.GetText() == identification, 5);
             }
+        }
+
+        [Fact]
+        public void OpeningTellsWhetherTheBalanceOpened()
+        {
+            Environment.SetEnvironmentVariable("BRAMETIA_BALANCES", "1");
+            Environment.SetEnvironmentVariable("BRAMETIA_LOAD", App.LoadFile);
+            App.Load(0);
+            var hids = new UsbHids.Hids();
+            Assert.True(hids.UsbWeightOpen(@"\\?\hid#brametia_balance#0"));
+            System.IO.File.Delete(App.LoadFile);
+            Assert.False(hids.UsbWeightOpen());
         }
 
         [Fact]

@@ -91,6 +91,23 @@ namespace BrameTia.Tests
         }
 
         [Fact]
+        public void Archive_SyncGivesUpWhenTheBalanceKeepsAnsweringNotReady()
+        {
+            Wpoll wp = Poll();
+            wp.ch_MeasSetAddress = Wpoll.CmdStatus.Change;
+            wp.MeasAddress = 32 | 1 << 16;
+            for (int ask = 1; ask <= 11; ask++)
+            {
+                Assert.Equal(Wpoll.CmdStatus.Change, wp.ch_MeasSetAddress);
+                wp.MeasAddress = (wp.MeasAddress | 1u << 17) + (1u << 20); // as WriteWpoll counts each request
+                Read(wp, "ReadWeight_MeasSetAddress", new byte[64]);
+            }
+            Assert.Equal(Wpoll.CmdStatus.Not, wp.ch_MeasSetAddress);
+            Assert.Equal(Wpoll.CmdStatus.Not, wp.ch_MeasGetData);
+            Assert.Equal(32u, wp.MeasAddress);
+        }
+
+        [Fact]
         public void CalibrationTable_IsReadInStepsAndKeepsItsDates()
         {
             Wpoll wp = Poll();

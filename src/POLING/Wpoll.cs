@@ -390,7 +390,7 @@ namespace Weight
                     ch_MeasSetAddress = CmdStatus.Define;
                     return;
                 }
-                if ((MeasAddress & (15 << 24)) > (10 << 24)) // out data
+                if ((MeasAddress & (15 << 20)) > (10 << 20)) // out data
                 {
                     MeasAddress &= (MeasMaxAddr - 1);
                     ch_MeasGetData = CmdStatus.Not;

@@ -44,13 +44,12 @@ namespace UsbHids
             if (!FileHandleStatus())
             {
                 UsbWeightClose();
-                return FileHandle.IsInvalid;
+                return false;
             }
 
             PathHidCurrent = HidPath;
             try
             {
-                UsbExchangeMutex = new Mutex();
                 UsbExchangeMutex.WaitOne();
                 UsbExchangeMutex.ReleaseMutex();
             }
@@ -58,7 +57,7 @@ namespace UsbHids
             {
             }
 
-            return FileHandle.IsInvalid;
+            return FileHandleStatus();
         }
 
         public bool UsbWeightOpen()
@@ -68,7 +67,6 @@ namespace UsbHids
 
         private void UsbWeightClose()
         {
-            UsbExchangeMutex.Dispose();
             if (!FileHandle.IsClosed)
             {
                 FileHandle.Close();

@@ -191,6 +191,13 @@ namespace UsbHids
                             continue;
                         }
 
+                        if (!Encoding.Unicode.GetString(ReadBuf, 0, ReadBuf.Length).StartsWith(strRequiredPath, StringComparison.Ordinal))
+                        {
+                            FileHandleHids.Close();
+                            FileHandleHids.Dispose();
+                            continue;
+                        }
+
                         listProductString.Add("Ok " + path);
                         var buff_1 = ReadStringUsb(new byte[] {
                                 /*0 byte*/ 0,
@@ -262,6 +269,8 @@ namespace UsbHids
                                 }
                             }
                         }
+                        FileHandleHids.Close();
+                        FileHandleHids.Dispose();
                     }
                 }   // cycle
 
