@@ -108,7 +108,7 @@ namespace MyForm
 
                 Ctrl_TextBox.Text = Text_;
                 Ctrl_TextBox.Enabled = Enable_;
-                if (TipText != Tip.ToolTipTitle)
+                if (TipText != Tip.GetToolTip(Ctrl_TextBox))
                 {
                     Tip.SetToolTip(Ctrl_TextBox, TipText);
                 }
@@ -218,7 +218,7 @@ namespace MyForm
 
                 Ctrl_Button.Text = Text_;
                 Ctrl_Button.Enabled = Enable_;
-                if (TipText != Tip.ToolTipTitle)
+                if (TipText != Tip.GetToolTip(Ctrl_Button))
                 {
                     Tip.SetToolTip(Ctrl_Button, TipText);
                 }
@@ -348,9 +348,13 @@ namespace MyForm
                     return;
                 }
 
-                if (!Ctrl_ComboBox.Focused && Ctrl_ComboBox.SelectedIndex >= 0 && SelectedIndex_ >= 0)
+                if (!Ctrl_ComboBox.Focused && SelectedIndex_ >= 0)
                 {
-                    Ctrl_ComboBox.SelectedIndex = SelectedIndex_;
+                    if (Ctrl_ComboBox.SelectedIndex != SelectedIndex_)
+                    {
+                        Ctrl_ComboBox.SelectedIndex = SelectedIndex_;
+                        Text_ = Ctrl_ComboBox.Text;
+                    }
                     Ctrl_ComboBox.Text = Text_;
                 }
 
@@ -493,7 +497,7 @@ namespace MyForm
                     return;
                 }
                 Ctrl_MenuStrip = Ctrl;
-                Text_ = Ctrl_MenuStrip.Text;
+                Text_ = Ctrl_MenuStrip.Items.Count > 0 ? Ctrl_MenuStrip.Items[0].Text : null;
                 TextItems_ = new string[16, 16];
 
                 for (int f1 = 0; f1 < 16; f1++)
@@ -538,7 +542,7 @@ namespace MyForm
                     return;
                 }
 
-                if (Tip != null && TipText != Tip.ToolTipTitle)
+                if (Tip != null && TipText != Tip.GetToolTip(Ctrl_MenuStrip))
                 {
                     Tip.SetToolTip(Ctrl_MenuStrip, TipText);
                 }
@@ -554,7 +558,7 @@ namespace MyForm
 
                 if (ToolStripDropDownItemDropDownItem != null)
                 {
-                    for (int i = 0; i < ToolStripDropDownItemDropDownItem.DropDownItems.Count; i++)
+                    for (int i = 0; i < Math.Min(ItemLine + 1, ToolStripDropDownItemDropDownItem.DropDownItems.Count); i++)
                     {
                         if (ToolStripDropDownItemDropDownItem.DropDownItems[i] is ToolStripDropDownItem)
                         {
@@ -577,9 +581,13 @@ namespace MyForm
                                     ToolStripMenuItemDropDownItemDropDownItem.Visible = true;
                                 }
 
-                                int NumItems = Math.Min(SubItemCount + 1, ToolStripDropDownItemDropDownItemDropDownItem.DropDownItems.Count);
+                                int NumItems = Math.Min(SubItemCount, ToolStripDropDownItemDropDownItemDropDownItem.DropDownItems.Count);
                                 for (int ii = 0; ii < NumItems; ii++)
                                 {
+                                    if (!(ToolStripDropDownItemDropDownItemDropDownItem.DropDownItems[ii] is ToolStripMenuItem))
+                                    {
+                                        continue;
+                                    }
                                     ToolStripMenuItemDropDownItemDropDownItem =
                                         (ToolStripMenuItem)ToolStripDropDownItemDropDownItemDropDownItem.DropDownItems[ii];
 
