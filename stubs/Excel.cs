@@ -18,6 +18,8 @@ namespace Microsoft.Office.Interop.Excel
 
     public enum XlBordersIndex { xlEdgeLeft = 7, xlEdgeTop = 8, xlEdgeBottom = 9, xlEdgeRight = 10 }
 
+    public enum XlFileFormat { xlExcel8 = 56 }
+
     public class Application
     {
         public bool Visible { get; set; }

@@ -2,6 +2,7 @@
 // loop) on the balance stand-in, and lets a test read and drive it from outside.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -17,14 +18,21 @@ namespace BrameTia.Tests
         private readonly Thread Ui;
 
         /// <summary>Starts the program with this many stand-in balances and these loads on their pans (grams).</summary>
-        public App(int Balances, params double[] Loads)
+        public App(int Balances, params double[] Loads) : this(null, Balances, Loads)
+        {
+        }
+
+        /// <summary>The same, with Prepare done to the form before it loads.</summary>
+        public App(Action<AppForm> Prepare, int Balances, params double[] Loads)
         {
             Environment.SetEnvironmentVariable("BRAMETIA_BALANCES", Balances.ToString());
             Environment.SetEnvironmentVariable("BRAMETIA_LOAD", LoadFile);
             Load(Loads.Length == 0 ? new[] { 0.0 } : Loads);
             Ui = new Thread(() =>
             {
-                Form = new AppForm();
+                var form = new AppForm();
+                Prepare?.Invoke(form);
+                Form = form;
                 Application.Run(Form);
             });
             Ui.SetApartmentState(ApartmentState.STA);
@@ -54,6 +62,15 @@ namespace BrameTia.Tests
             if (control is ToolStripItem item) item.PerformClick();
             else ((Button)control).PerformClick();
         });
+
+        /// <summary>Clicks, waits for the message that the click shows and closes it.</summary>
+        public void ClickAndCloseMessage(string MenuItemOrButton)
+        {
+            Form.BeginInvoke(new Action(() => Click(MenuItemOrButton)));
+            Form message = null;
+            Until(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Form && f.Visible)) != null);
+            Do(() => message.Close());
+        }
 
         /// <summary>Raises a protected event method (OnMouseUp, OnMouseClick, OnKeyDown...) of a control, as a user's action does.</summary>
         public void Raise(string Control, string Method, EventArgs Args) => Do(() =>

@@ -32,7 +32,8 @@ namespace BrameTia.Tests
         private string[] Exported(string Item, string Name, string Extension)
         {
             foreach (string old in Exports(Name, Extension)) File.Delete(old);
-            app.Click(Item);
+            if (Extension == ".csv") app.ClickAndCloseMessage(Item); // the folder opened after a CSV export: Mono cannot, and says so
+            else app.Click(Item);
             return File.ReadAllLines(Exports(Name, Extension).Single());
         }
 

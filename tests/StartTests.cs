@@ -1,3 +1,4 @@
+using System.Drawing;
 using Languages.BrameTia;
 using Xunit;
 
@@ -20,6 +21,16 @@ namespace BrameTia.Tests
                 Assert.Equal(Lаnguage.Calibre_Text(), app.Item("CalibreToolStripMenuItem"));
                 Assert.Equal(Lаnguage.SaveMesasure_Text(), app.Item("toolStripMenuItem1"));
                 Assert.Equal(Lаnguage.Unit_Text(), app.Item("UnitStripItem"));
+            }
+        }
+
+        [Fact]
+        public void J1_WithoutItsRegistryKey_WindowComesUpAtItsFirstSize()
+        {
+            using (var app = new App(Form => Form.RegistryKeyBrameTia = null, 0))
+            {
+                Assert.Equal(new Size(960, 800), app.Do(() => app.Form.Size));
+                app.Until(() => app.Text("Disp_Massa") == new Lng().DevsHandle0());
             }
         }
     }

@@ -115,7 +115,7 @@ namespace BrameTia
                 }
                 string fileName = HomeDirectory + "\\CalibreDate" + DateTime.Now.ToString("-yyyyMMdd-HHmm") + ".xls";
                 workSheet.SaveAs(fileName,
-                    Type.Missing, Type.Missing, Type.Missing,
+                    Excel.XlFileFormat.xlExcel8, Type.Missing, Type.Missing,
                     Type.Missing, Type.Missing, Type.Missing,
                     Type.Missing, Type.Missing, Type.Missing);
             }

@@ -29,7 +29,7 @@ namespace CreateShortcut
 				shortcut.Hotkey = Hotkey;
 				shortcut.Description = Description;
 				shortcut.WorkingDirectory = Path.GetDirectoryName(AppDesktopPath);
-				shortcut.WindowStyle = 0;
+				shortcut.WindowStyle = 1;
 				shortcut.IconLocation = shortcut.TargetPath = AppDesktopPath;
 
 				shortcut.Save();

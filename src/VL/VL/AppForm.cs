@@ -47,8 +47,9 @@ namespace BrameTia
         Cursor WaitMainsDisable()
         {
             this.Enabled = false;
+            Cursor CursorSaved = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
-            return Cursor.Current;
+            return CursorSaved;
         }
         void WaitMainsEnable(Cursor CursorSaved, int Delay)
         {
@@ -148,82 +149,84 @@ namespace BrameTia
             if (Wp.ch_CalibreDate < 0) return;
             try
             {
-                Process.Start(HomeDirectory);
-                FileStream fs1 = new FileStream(HomeDirectory + "\\MesasureData" + DateTime.Now.ToString("-yyyyMMdd-HHmm") + ".csv", FileMode.OpenOrCreate);
-                StreamWriter str = new StreamWriter(fs1, Encoding.UTF8);
-                fs1.Seek(0, SeekOrigin.Begin);
-                str.WriteLine(";Изготовитель (Manufactorer):;;НПП Cylelix (NPP Cylelix)");
-                str.WriteLine("");
-                str.WriteLine("");
-                str.WriteLine(";Модель (Model):;" + Usb_ModelID[HidSelected] + ";" + Usb_ModelWeight[HidSelected]);
-                str.WriteLine("");
-                str.WriteLine(";S/N, Идентификатор (ID);" + Usb_SN[HidSelected] +
-                    (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? (";" + ConvertUInt64toString(Wp.MeasID[0])):""));
-                str.WriteLine("");
-                str.WriteLine(";Оператор (Operator) :;" + Environment.UserName + "/" + Environment.MachineName);
-                str.WriteLine("");
-                str.WriteLine(";Дата протокола (Protocol date) :;" + DateTime.Now.ToString("dd.MM.yyyy"));
-                str.WriteLine("");
-                str.WriteLine(";Время протокола (Protocol time):;" + DateTime.Now.ToString("HH:mm:ss"));
-                str.WriteLine("");
-                str.WriteLine(
-                    " N;Значение измерения (Measurement result);" +
-                    "Размерность  (Unit);Дата измерения (Measurement date);Время измерения (Measurement Time)"+
-                    (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? (";Идентификатор измерения (Measurement IDENT)"):""));
+                using (FileStream fs1 = new FileStream(HomeDirectory + "\\MesasureData" + DateTime.Now.ToString("-yyyyMMdd-HHmm") + ".csv", FileMode.Create))
+                using (StreamWriter str = new StreamWriter(fs1, Encoding.UTF8))
                 {
-                    int ic = 0, iq = 1;
-                    for (; ic < Wp.MeasDate.Length; ic++)
-                    {
-                        DateTime T = Wpoll.ParseDate_try(Wp.MeasDate[ic]);
-                        if (T.Year >= 2010)
-                        {
-                            String Str;
-                            decimal w = (decimal)Wp.MeasWeight[ic];
-                            switch (Wp.MeasDots[ic])
-                            {
-                                case 1:
-                                    Str = (w / 10).ToString("0.#");
-                                    break;
-                                case 2:
-                                    Str = (w / 100).ToString("0.#0");
-                                    break;
-                                case 3:
-                                    Str = (w / 1000).ToString("0.##0");
-                                    break;
-                                case 4:
-                                    Str = (w / 10000).ToString("0.###0");
-                                    break;
-                                case 5:
-                                    Str = (w / 100000).ToString("0.####0");
-                                    break;
-                                case 6:
-                                    Str = (w / 1000000).ToString("0.#####0");
-                                    break;
-                                case 7:
-                                    Str = (w / 10000000).ToString("0.######0");
-                                    break;
-                                default:
-                                    Str = w.ToString("0");
-                                    break;
-                            }
-
-                            str.WriteLine(iq++ + ";" + Str + ";" +
-                                Lаnguage.Unit_Value_Save(Wp.MeasUnit[ic], Languages.BrameTia.Lng.Lang.Rus) + " ( " +
-                                Lаnguage.Unit_Value_Save(Wp.MeasUnit[ic], Languages.BrameTia.Lng.Lang.Lat) + " );" +
-                                T.ToString("dd.MM.yyyy") + ";" + T.ToString("HH:mm:ss") +
-                                (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? ("; " + ConvertUInt64toString(Wp.MeasID[ic])):"") );
-                        }
-                    }
+                    fs1.Seek(0, SeekOrigin.Begin);
+                    str.WriteLine(";Изготовитель (Manufactorer):;;НПП Cylelix (NPP Cylelix)");
                     str.WriteLine("");
-                    str.WriteLine(";Подпись(Signature):;; ______________________________");
-                    str.Close();
-                    str.Dispose();
-                    fs1.Dispose();
+                    str.WriteLine("");
+                    str.WriteLine(";Модель (Model):;" + Usb_ModelID[HidSelected] + ";" + Usb_ModelWeight[HidSelected]);
+                    str.WriteLine("");
+                    str.WriteLine(";S/N, Идентификатор (ID);" + Usb_SN[HidSelected] +
+                        (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? (";" + ConvertUInt64toString(Wp.MeasID[0])):""));
+                    str.WriteLine("");
+                    str.WriteLine(";Оператор (Operator) :;" + Environment.UserName + "/" + Environment.MachineName);
+                    str.WriteLine("");
+                    str.WriteLine(";Дата протокола (Protocol date) :;" + DateTime.Now.ToString("dd.MM.yyyy"));
+                    str.WriteLine("");
+                    str.WriteLine(";Время протокола (Protocol time):;" + DateTime.Now.ToString("HH:mm:ss"));
+                    str.WriteLine("");
+                    str.WriteLine(
+                        " N;Значение измерения (Measurement result);" +
+                        "Размерность  (Unit);Дата измерения (Measurement date);Время измерения (Measurement Time)"+
+                        (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? (";Идентификатор измерения (Measurement IDENT)"):""));
+                    {
+                        int ic = 0, iq = 1;
+                        for (; ic < Wp.MeasDate.Length; ic++)
+                        {
+                            DateTime T = Wpoll.ParseDate_try(Wp.MeasDate[ic]);
+                            if (T.Year >= 2010)
+                            {
+                                String Str;
+                                decimal w = (decimal)Wp.MeasWeight[ic];
+                                switch (Wp.MeasDots[ic])
+                                {
+                                    case 1:
+                                        Str = (w / 10).ToString("0.#");
+                                        break;
+                                    case 2:
+                                        Str = (w / 100).ToString("0.#0");
+                                        break;
+                                    case 3:
+                                        Str = (w / 1000).ToString("0.##0");
+                                        break;
+                                    case 4:
+                                        Str = (w / 10000).ToString("0.###0");
+                                        break;
+                                    case 5:
+                                        Str = (w / 100000).ToString("0.####0");
+                                        break;
+                                    case 6:
+                                        Str = (w / 1000000).ToString("0.#####0");
+                                        break;
+                                    case 7:
+                                        Str = (w / 10000000).ToString("0.######0");
+                                        break;
+                                    default:
+                                        Str = w.ToString("0");
+                                        break;
+                                }
+
+                                str.WriteLine(iq++ + ";" + Str + ";" +
+                                    Lаnguage.Unit_Value_Save(Wp.MeasUnit[ic], Languages.BrameTia.Lng.Lang.Rus) + " ( " +
+                                    Lаnguage.Unit_Value_Save(Wp.MeasUnit[ic], Languages.BrameTia.Lng.Lang.Lat) + " );" +
+                                    T.ToString("dd.MM.yyyy") + ";" + T.ToString("HH:mm:ss") +
+                                    (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? ("; " + ConvertUInt64toString(Wp.MeasID[ic])):"") );
+                            }
+                        }
+                        str.WriteLine("");
+                        str.WriteLine(";Подпись(Signature):;; ______________________________");
+                        str.Close();
+                        str.Dispose();
+                        fs1.Dispose();
+                    }
                 }
+                Process.Start(HomeDirectory);
             }
             catch (Exception exception)
             {
-                String str = exception.Message;
+                MessageBox.Show(exception.Message, "BrameTia", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -258,7 +261,7 @@ namespace BrameTia
             }
             catch (Exception exception)
             {
-                String str = exception.Message;
+                MessageBox.Show(exception.Message, "BrameTia", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

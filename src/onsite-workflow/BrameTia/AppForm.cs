@@ -90,7 +90,7 @@ namespace BrameTia
             iRow += 2;
             Excel.Range MyExcRge_HW = MyWorksheet.Range[
                                       MyWorksheet.Cells[1, 1],
-                                      MyWorksheet.Cells[iRow - 1, Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? 3 : 2]];
+                                      MyWorksheet.Cells[iRow - 1, 3]];
             MyExcRge_HW.WrapText = true;
             //-------------------------------
             MyExcRge_HW.HorizontalAlignment = Excel.Constants.xlRight; //Выравнивание по правому краю
@@ -187,7 +187,7 @@ namespace BrameTia
             try
             {
                 MyWorksheet.SaveAs(HomeDirectory + "\\MesasureData" + DateTime.Now.ToString("-yyyyMMdd-HHmm") + ".xls",
-                              Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
+                              Excel.XlFileFormat.xlExcel8, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                               Type.Missing, Type.Missing, Type.Missing);
             }
             catch (System.Runtime.InteropServices.COMException ex)

@@ -279,7 +279,6 @@ namespace BrameTia
       if ( this.RegistryKeyBrameTia == null )
         {
         this.Size = new Size( 960 , 800 ); this.CenterToScreen();
-        return;
         }
       else
         {

@@ -144,11 +144,15 @@ namespace BrameTia
             if ((int)KeyPressed >= 96 && (int)KeyPressed <= 105)
             { return; }
 
+            // Editing keys: Backspace, Shift, End, Home, arrows, Delete
+            if (KeyPressed == Keys.Back || KeyPressed == Keys.ShiftKey || (int)KeyPressed >= 35 && (int)KeyPressed <= 40 || KeyPressed == Keys.Delete)
+            { return; }
+
             // Warning Error color char
             IdMaskedText.BackColor = IdColorError;
 
             // Finalizing an Invalid Button Event
-            e.Handled = true;
+            e.SuppressKeyPress = true;
         }
 
         // Align string undef letters 
@@ -244,7 +248,7 @@ namespace BrameTia
             void UpValue()
             {
                 // We go through the symbols in reverse order starting with the sixth character
-                for (Int32 i = 6; i > 0; i--)
+                for (Int32 i = 6; i >= 0; i--)
                 {
                     // Determine the character position in the array
                     Int32 ChPos = CharPosition(CharVaue[i]);

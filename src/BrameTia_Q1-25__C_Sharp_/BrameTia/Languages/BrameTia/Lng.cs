@@ -358,7 +358,7 @@ namespace Languages.BrameTia
 		public string Unit_Value(int Index)
 		{
 			string[] Ru = {"грамм", "кг", "карат", "фунт", "унция", "тр. унция", "гран", "пеннивейт" };
-			string[] En = {"gram", "kilogram", "carat", "pound", "ounce", "triple ounce", "grain", "pennyweight"};
+			string[] En = {"gram", "kilogram", "carat", "pound", "ounce", "troy ounce", "grain", "pennyweight"};
 
 			if (Index >= Ru.Length) return "";
 			if (Index < 0) return "";
