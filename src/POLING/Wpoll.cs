@@ -18,11 +18,11 @@ namespace Weight
             MultipleCommand = true;
             var i = 0; // chech free position
             while (NeedCMD[i].NeedCmdAddr != 0) i++;
-            NeedCMD[i].NeedCmdAddr = (ushort)Adr;
 
             Array.Copy(Data, NeedCMD[i].NeedCmdBuff, Math.Min(Data.Length, NeedCMD[i].NeedCmdBuff.Length));  
             NeedCMD[i].NeedCmdOperType = (ushort)OperType;
             NeedCMD[i].NeedCmdLen = (ushort)DataLen;
+            NeedCMD[i].NeedCmdAddr = (ushort)Adr; // last: the poll sends an entry as soon as it has an address
             MultipleCommand = Multiple;
         }
 
