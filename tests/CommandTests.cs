@@ -17,7 +17,7 @@ namespace BrameTia.Tests
             app = Balance.App;
         }
 
-        private Lng Lаnguage => app.Field<Lng>("Lаnguage");
+        private Lng Language => app.Field<Lng>("Language");
 
         private Wpoll Wp => app.Field<Wpoll>("Wp");
 
@@ -38,9 +38,9 @@ namespace BrameTia.Tests
             Shows("20.000 g");
 
             app.Click("OffStrip");
-            app.Until(() => app.Text("Disp_Massa") == Lаnguage.Massa_OFF() && app.Text("Key_OnTare") == Lаnguage.Key_OnTare_Off());
+            app.Until(() => app.Text("Disp_Massa") == Language.Massa_OFF() && app.Text("Key_OnTare") == Language.Key_OnTare_Off());
             app.Click("Key_OnTare");
-            app.Until(() => app.Text("Disp_Massa") == "20.000 g" && app.Text("Key_OnTare") == Lаnguage.Key_OnTare_Tare());
+            app.Until(() => app.Text("Disp_Massa") == "20.000 g" && app.Text("Key_OnTare") == Language.Key_OnTare_Tare());
 
             app.Click("ResetStrip");
             Shows("70.000 g");
@@ -118,7 +118,7 @@ namespace BrameTia.Tests
             Wp.NeedCmd(BitConverter.GetBytes(Packed(new DateTime(2015, 6, 1, 12, 0, 0))), 41456, 0x5257, 4, false);
             app.Until(() => Wpoll.ParseDate_try(Wp.Device_Date).Year == 2015);
             app.Click("OffStrip");
-            app.Until(() => app.Text("Key_OnTare") == Lаnguage.Key_OnTare_Off());
+            app.Until(() => app.Text("Key_OnTare") == Language.Key_OnTare_Off());
             app.Click("Key_OnTare");
             app.Until(() => Wpoll.ParseDate_try(Wp.Device_Date).Year == DateTime.Now.Year);
         }

@@ -67,10 +67,10 @@ namespace BrameTia.Tests
             {
                 string tip = app.Do(() => app.Field<ToolTip>("Pict_Logo_Tip").GetToolTip(app.Field<PictureBox>("Pict_Logo")));
                 Version version = typeof(AppForm).Assembly.GetName().Version;
-                Assert.StartsWith(app.Field<Lng>("Lаnguage").Logo_Tip(), tip);
+                Assert.StartsWith(app.Field<Lng>("Language").Logo_Tip(), tip);
                 Assert.Contains(version.Major + "." + version.Minor + " " + new DateTime(2000, 1, 1).AddDays(version.Build).ToShortDateString(), tip);
                 Assert.Contains("OS - ", tip);
-                Assert.EndsWith(app.Field<Lng>("Lаnguage").Logo_Tip_Epilog(), tip);
+                Assert.EndsWith(app.Field<Lng>("Language").Logo_Tip_Epilog(), tip);
 
                 app.Raise("Pict_Logo", "OnMouseUp", App.Mouse(MouseButtons.Right));
                 app.Until(() => Clipboard.GetText() == tip, 5);

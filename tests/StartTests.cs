@@ -9,18 +9,18 @@ namespace BrameTia.Tests
         [Fact]
         public void J1_WithoutBalance_WindowShowsNotConnected()
         {
-            var Lаnguage = new Lng();
+            var Language = new Lng();
             using (var app = new App(0))
             {
-                Assert.Equal(Lаnguage.AppName(), app.Do(() => app.Form.Text));
-                app.Until(() => app.Text("Disp_Massa") == Lаnguage.DevsHandle0() && app.Text("Key_OnTare") == Lаnguage.Key_Reload());
-                Assert.Equal(Lаnguage.DevsHandle0(), app.Item("HidsStripItem"));
-                Assert.Equal(Lаnguage.Mode_Text(), app.Item("ModeStripItem"));
-                Assert.Equal(Lаnguage.SettingTime(), app.Item("TimeStripMenuItem"));
+                Assert.Equal(Language.AppName(), app.Do(() => app.Form.Text));
+                app.Until(() => app.Text("Disp_Massa") == Language.DevsHandle0() && app.Text("Key_OnTare") == Language.Key_Reload());
+                Assert.Equal(Language.DevsHandle0(), app.Item("HidsStripItem"));
+                Assert.Equal(Language.Mode_Text(), app.Item("ModeStripItem"));
+                Assert.Equal(Language.SettingTime(), app.Item("TimeStripMenuItem"));
                 Assert.Equal("Язык / Language", app.Item("LangStripItem"));
-                Assert.Equal(Lаnguage.Calibre_Text(), app.Item("CalibreToolStripMenuItem"));
-                Assert.Equal(Lаnguage.SaveMesasure_Text(), app.Item("toolStripMenuItem1"));
-                Assert.Equal(Lаnguage.Unit_Text(), app.Item("UnitStripItem"));
+                Assert.Equal(Language.Calibre_Text(), app.Item("CalibreToolStripMenuItem"));
+                Assert.Equal(Language.SaveMesasure_Text(), app.Item("toolStripMenuItem1"));
+                Assert.Equal(Language.Unit_Text(), app.Item("UnitStripItem"));
             }
         }
 

@@ -10,7 +10,7 @@ namespace BrameTia.Tests
     public class WeighingTests
     {
         private readonly App app;
-        private readonly Lng Lаnguage = new Lng();
+        private readonly Lng Language = new Lng();
 
         public WeighingTests(OneBalance Balance)
         {
@@ -30,7 +30,7 @@ namespace BrameTia.Tests
             App.Load(-1.5);
             Shows("-1.500 g");
             App.Load(400);
-            Shows(Lаnguage.Massa_MAX());
+            Shows(Language.Massa_MAX());
             App.Load(0);
             app.Until(() => app.Text("Disp_Massa") == "0.000 g" && app.Text("Disp_Zero") == "⮞0⮜");
         }

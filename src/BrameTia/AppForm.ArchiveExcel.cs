@@ -131,8 +131,8 @@ namespace BrameTia
                     if (dot_res == 7) decimal0 = decimal0 / 10000000;
                     MyWorksheet.Cells[iRow, 1] = iForRow0++;
                     MyWorksheet.Cells[iRow, 2] = decimal0;
-                    MyWorksheet.Cells[iRow, 3] = Lаnguage.Unit_Value_Save(Wp.MeasUnit[iForRow], Languages.BrameTia.Lng.Lang.Rus) +
-                                           " ( " + Lаnguage.Unit_Value_Save(Wp.MeasUnit[iForRow], Languages.BrameTia.Lng.Lang.Lat) + " )";
+                    MyWorksheet.Cells[iRow, 3] = Language.Unit_Value_Save(Wp.MeasUnit[iForRow], Languages.BrameTia.Lng.Lang.Rus) +
+                                           " ( " + Language.Unit_Value_Save(Wp.MeasUnit[iForRow], Languages.BrameTia.Lng.Lang.Lat) + " )";
                     MyWorksheet.Cells[iRow, 4] = DateTime0.ToString("dd.MM.yyyy");
                     MyWorksheet.Cells[iRow, 5] = DateTime0.ToString("HH:mm:ss");
                     if (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId) MyWorksheet.Cells[iRow, 6] = ConvertUInt64toString(Wp.MeasID[iForRow]);
@@ -140,24 +140,24 @@ namespace BrameTia
                 }
             }
             // объединение ячеек и добавляем границы во всей таблице:
-            Excel.Range MyExcRgw_МesData = MyWorksheet.Range
+            Excel.Range MyExcRgw_MesData = MyWorksheet.Range
                 [MyWorksheet.Cells[iRow0 - 1, 1], MyWorksheet.Cells[iRow - 1, Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? 6 : 5]];
-            MyExcRgw_МesData.WrapText = true;
+            MyExcRgw_MesData.WrapText = true;
             //-------------------------------
-            MyExcRgw_МesData.HorizontalAlignment = Excel.Constants.xlRight; //Выравнивание по правому краю
-            MyExcRgw_МesData.Borders.LineStyle = Excel.XlLineStyle.xlContinuous; //Границы
-            MyExcRgw_МesData.Borders.Weight = Excel.XlBorderWeight.xlThin;
-            MyExcRgw_МesData.Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            MyExcRgw_МesData.Borders[Excel.XlBordersIndex.xlEdgeBottom].Weight = Excel.XlBorderWeight.xlThick;
+            MyExcRgw_MesData.HorizontalAlignment = Excel.Constants.xlRight; //Выравнивание по правому краю
+            MyExcRgw_MesData.Borders.LineStyle = Excel.XlLineStyle.xlContinuous; //Границы
+            MyExcRgw_MesData.Borders.Weight = Excel.XlBorderWeight.xlThin;
+            MyExcRgw_MesData.Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
+            MyExcRgw_MesData.Borders[Excel.XlBordersIndex.xlEdgeBottom].Weight = Excel.XlBorderWeight.xlThick;
             //-------------------------------
-            MyExcRgw_МesData.Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            MyExcRgw_МesData.Borders[Excel.XlBordersIndex.xlEdgeTop].Weight = Excel.XlBorderWeight.xlThick;
+            MyExcRgw_MesData.Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
+            MyExcRgw_MesData.Borders[Excel.XlBordersIndex.xlEdgeTop].Weight = Excel.XlBorderWeight.xlThick;
             //-------------------------------
-            MyExcRgw_МesData.Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            MyExcRgw_МesData.Borders[Excel.XlBordersIndex.xlEdgeLeft].Weight = Excel.XlBorderWeight.xlThick;
+            MyExcRgw_MesData.Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
+            MyExcRgw_MesData.Borders[Excel.XlBordersIndex.xlEdgeLeft].Weight = Excel.XlBorderWeight.xlThick;
             //-------------------------------
-            MyExcRgw_МesData.Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
-            MyExcRgw_МesData.Borders[Excel.XlBordersIndex.xlEdgeRight].Weight = Excel.XlBorderWeight.xlThick;
+            MyExcRgw_MesData.Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            MyExcRgw_MesData.Borders[Excel.XlBordersIndex.xlEdgeRight].Weight = Excel.XlBorderWeight.xlThick;
             //-------------------------------
             MyWorksheet.Cells[iRow += 1, 2] = "Подпись" + Environment.NewLine + "Signature";
             MyWorksheet.Cells[iRow, 2].WrapText = true;

@@ -74,8 +74,8 @@ namespace BrameTia
         {
             if (sender == LangStripMenuItem00 || sender == LangStripMenuItem01)
             {
-                Lаnguage.Lаnguage = (sender == LangStripMenuItem00) ? (int)Lng.Lang.Rus : (int)Lng.Lang.Lat;
-                Text = Lаnguage.AppName();
+                Language.Language = (sender == LangStripMenuItem00) ? (int)Lng.Lang.Rus : (int)Lng.Lang.Lat;
+                Text = Language.AppName();
                 ComboSetValue();
             }
             if (sender == LangStripMenuItem10 || sender == LangStripMenuItem11)

@@ -17,7 +17,7 @@ namespace BrameTia
 {
     public partial class AppForm : Form
     {
-        Lng Lаnguage = new Lng();
+        Lng Language = new Lng();
 
         public static string ExeNameFullPath = Application.ExecutablePath;
         public RegistryKey RegistryKeyBrameTia = Registry.CurrentUser.CreateSubKey(@"Software\Cylelix\VL");
@@ -209,8 +209,8 @@ namespace BrameTia
                                 }
 
                                 str.WriteLine(iq++ + ";" + Str + ";" +
-                                    Lаnguage.Unit_Value_Save(Wp.MeasUnit[ic], Languages.BrameTia.Lng.Lang.Rus) + " ( " +
-                                    Lаnguage.Unit_Value_Save(Wp.MeasUnit[ic], Languages.BrameTia.Lng.Lang.Lat) + " );" +
+                                    Language.Unit_Value_Save(Wp.MeasUnit[ic], Languages.BrameTia.Lng.Lang.Rus) + " ( " +
+                                    Language.Unit_Value_Save(Wp.MeasUnit[ic], Languages.BrameTia.Lng.Lang.Lat) + " );" +
                                     T.ToString("dd.MM.yyyy") + ";" + T.ToString("HH:mm:ss") +
                                     (Wp.Usb_HwDateUInt32 >= Wp.Usb_HwDateId ? ("; " + ConvertUInt64toString(Wp.MeasID[ic])):"") );
                             }

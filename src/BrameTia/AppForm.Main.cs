@@ -205,7 +205,8 @@ namespace BrameTia
         RegistryKeyBrameTia.SetValue( "Height" , this.Size.Height , RegistryValueKind.DWord );
         RegistryKeyBrameTia.SetValue( "WidthPoint" , this.Location.X , RegistryValueKind.DWord );
         RegistryKeyBrameTia.SetValue( "HeightPoint" , this.Location.Y , RegistryValueKind.DWord );
-        RegistryKeyBrameTia.SetValue( "Lаnguage" , Lаnguage.Lаnguage , RegistryValueKind.DWord );
+        // the value's name is spelled with a Cyrillic "а", as the registry of every installation keeps it
+        RegistryKeyBrameTia.SetValue( "Lаnguage" , Language.Language , RegistryValueKind.DWord );
         
         RegistryKeyBrameTia.Close();
         RegistryKeyBrameTia.Dispose();
@@ -241,7 +242,7 @@ namespace BrameTia
                         "Operator " + Environment.UserName + @"\" + Environment.MachineName;
 
       this.MUTEX = new Mutex( false , @"Global\RegistryKeyBrameTia" , out this.boolMutex );
-      if ( this.RegistryKeyBrameTia != null ) this.Lаnguage.Lаnguage = ( Int32 ) this.RegistryKeyBrameTia.GetValue( "Lаnguage" , this.Lаnguage.Lаnguage );
+      if ( this.RegistryKeyBrameTia != null ) this.Language.Language = ( Int32 ) this.RegistryKeyBrameTia.GetValue( "Lаnguage" , this.Language.Language );
       if ( !this.boolMutex )
         {
         static void MessageBoxTimer()
@@ -250,7 +251,7 @@ namespace BrameTia
           SendKeys.SendWait( @"{ENTER}" );
           }
         Thread Mes = new Thread( MessageBoxTimer ); Mes.Start();
-        MessageBox.Show( this.Lаnguage.AppAlwaysRun() , "BrameTia" , MessageBoxButtons.OK , MessageBoxIcon.Hand );
+        MessageBox.Show( this.Language.AppAlwaysRun() , "BrameTia" , MessageBoxButtons.OK , MessageBoxIcon.Hand );
         Mes.Abort();
         W_ProcessNameTread.Abort();
         this.Close();
@@ -298,7 +299,7 @@ namespace BrameTia
         this.Location = p;
         }
 
-      this.Text = this.Lаnguage.AppName();
+      this.Text = this.Language.AppName();
 
       this.LangStrip_ = new App_MenuStrip( this.LangStrip );
       this.LangStrip_.Text = "Язык / Language";
@@ -319,7 +320,7 @@ namespace BrameTia
       if ( this.Wp == null ) this.Wp = new Wpoll( null );
 
       this.HidFound_ = new App_MenuStrip( this.HidsStrip );
-      this.HidFound_.Text = this.Lаnguage.DevsHandle0();
+      this.HidFound_.Text = this.Language.DevsHandle0();
       for ( Int32 l = 0; l < 16; l++ ) this.HidFound_.TextItems( 0 , l , null );
       if ( this.Usb_DevicePath.Count >= 1 )
         {
@@ -343,21 +344,21 @@ namespace BrameTia
       if ( this.Usb_DevicePath.Count == 1 ) this.HidFound_.TextItems( 0 , 15 , null );
 
       this.SampleID_ = new App_Button( this.SampleID );
-      this.SampleID_.Text = this.Lаnguage.ID_Weight();
-      this.SampleID_.TipText = this.Lаnguage.ID_Weight();
+      this.SampleID_.Text = this.Language.ID_Weight();
+      this.SampleID_.TipText = this.Language.ID_Weight();
 
       this.Calibre_ = new App_MenuStrip( this.CalibreStrip );
       this.ModeStrip_ = new App_MenuStrip( this.ModeStrip );
       this.TimeStrip_ = new App_MenuStrip( this.TimeStrip );
       this.Disp_Massa_ = new App_Button( this.Disp_Massa );
-      this.Disp_Massa_.Set( this.Lаnguage.DevsHandle0() , this.Lаnguage.Massa_Conn_Tool() , true );
-      this.Disp_Zero_ = new App_Text( this.Disp_Zero ); this.Disp_Zero_.Set( "" , this.Lаnguage.Disp_Zero_Tip() , false );
-      this.Disp_Stab_ = new App_Text( this.Disp_Stab ); this.Disp_Stab_.Set( ""  , this.Lаnguage.Disp_Stab_Tip() , false );
+      this.Disp_Massa_.Set( this.Language.DevsHandle0() , this.Language.Massa_Conn_Tool() , true );
+      this.Disp_Zero_ = new App_Text( this.Disp_Zero ); this.Disp_Zero_.Set( "" , this.Language.Disp_Zero_Tip() , false );
+      this.Disp_Stab_ = new App_Text( this.Disp_Stab ); this.Disp_Stab_.Set( ""  , this.Language.Disp_Stab_Tip() , false );
       this.Disp_NeedCal_ = new App_Text( this.Disp_NeedCal ); this.Disp_NeedCal_.Set( "" , null , false );
       this.Disp_CalActive_ = new App_Text( this.Disp_CalActive ); this.Disp_CalActive_.Set( "" , null , false );
       this.Disp_5_ = new App_Text( this.Disp_5 ); this.Disp_5_.Set( "" , null , false );
-      this.Disp_Temp_ = new App_Text( this.Disp_Temp ); this.Disp_Temp_.Set( "" , this.Lаnguage.Disp_Temp_Tip() , false );
-      this.Key_OnTare_ = new App_Button( this.Key_OnTare ); this.Key_OnTare_.Set( this.Lаnguage.Key_OnTare_NotConnect() , null , true );
+      this.Disp_Temp_ = new App_Text( this.Disp_Temp ); this.Disp_Temp_.Set( "" , this.Language.Disp_Temp_Tip() , false );
+      this.Key_OnTare_ = new App_Button( this.Key_OnTare ); this.Key_OnTare_.Set( this.Language.Key_OnTare_NotConnect() , null , true );
       this.SaveData_ = new App_MenuStrip( this.SaveData );
 
       this.UnitStrip_ = new App_MenuStrip( this.UnitStrip );
@@ -385,84 +386,84 @@ namespace BrameTia
 
     private void ComboSetValue()
       {
-      this.Pict_Logo_Tip.SetToolTip( this.Pict_Logo , this.Lаnguage.Logo_Tip() + this.AppVersion + this.Lаnguage.Logo_Tip_Epilog() );
+      this.Pict_Logo_Tip.SetToolTip( this.Pict_Logo , this.Language.Logo_Tip() + this.AppVersion + this.Language.Logo_Tip_Epilog() );
 
-      this.LangStrip_.ChekBox( 0 , 0 , this.Lаnguage.Lаnguage == 0 ? true : false );
-      this.LangStrip_.ChekBox( 0 , 1 , this.Lаnguage.Lаnguage != 0 ? true : false );
+      this.LangStrip_.ChekBox( 0 , 0 , this.Language.Language == 0 ? true : false );
+      this.LangStrip_.ChekBox( 0 , 1 , this.Language.Language != 0 ? true : false );
 
       this.UnitStrip.Enabled = this.UnitStrip_.Enable = false;
-      this.UnitStrip_.Text = this.Lаnguage.Unit_Text();
-      this.UnitStrip_.TextItems( 0 , 15 , this.Lаnguage.Unit_Engl( 0 ) + "  [ " + this.Lаnguage.Unit_Value( 0 ) + " ]" );
-      this.UnitStrip_.TextItems( 1 , 15 , this.Lаnguage.Unit_Engl( 1 ) + " [ " + this.Lаnguage.Unit_Value( 1 ) + " ]" );
-      this.UnitStrip_.TextItems( 2 , 15 , this.Lаnguage.Unit_Engl( 2 ) + "  [ " + this.Lаnguage.Unit_Value( 2 ) + " ]" );
-      this.UnitStrip_.TextItems( 3 , 15 , this.Lаnguage.Unit_Engl( 3 ) + "  [ " + this.Lаnguage.Unit_Value( 3 ) + " ]" );
-      this.UnitStrip_.TextItems( 4 , 15 , this.Lаnguage.Unit_Engl( 4 ) + "  [ " + this.Lаnguage.Unit_Value( 4 ) + " ]" );
-      this.UnitStrip_.TextItems( 5 , 15 , this.Lаnguage.Unit_Engl( 5 ) + " [ " + this.Lаnguage.Unit_Value( 5 ) + " ]" );
-      this.UnitStrip_.TextItems( 6 , 15 , this.Lаnguage.Unit_Engl( 6 ) + "  [ " + this.Lаnguage.Unit_Value( 6 ) + " ]" );
+      this.UnitStrip_.Text = this.Language.Unit_Text();
+      this.UnitStrip_.TextItems( 0 , 15 , this.Language.Unit_Engl( 0 ) + "  [ " + this.Language.Unit_Value( 0 ) + " ]" );
+      this.UnitStrip_.TextItems( 1 , 15 , this.Language.Unit_Engl( 1 ) + " [ " + this.Language.Unit_Value( 1 ) + " ]" );
+      this.UnitStrip_.TextItems( 2 , 15 , this.Language.Unit_Engl( 2 ) + "  [ " + this.Language.Unit_Value( 2 ) + " ]" );
+      this.UnitStrip_.TextItems( 3 , 15 , this.Language.Unit_Engl( 3 ) + "  [ " + this.Language.Unit_Value( 3 ) + " ]" );
+      this.UnitStrip_.TextItems( 4 , 15 , this.Language.Unit_Engl( 4 ) + "  [ " + this.Language.Unit_Value( 4 ) + " ]" );
+      this.UnitStrip_.TextItems( 5 , 15 , this.Language.Unit_Engl( 5 ) + " [ " + this.Language.Unit_Value( 5 ) + " ]" );
+      this.UnitStrip_.TextItems( 6 , 15 , this.Language.Unit_Engl( 6 ) + "  [ " + this.Language.Unit_Value( 6 ) + " ]" );
 
       this.HidFound_.TipText = null;
-      this.TimeStrip_.TextItems( 0 , 15 , this.Lаnguage.SettingTime() );
+      this.TimeStrip_.TextItems( 0 , 15 , this.Language.SettingTime() );
       this.TimeStrip_.TextItems( 1 , 15 , null ); this.TimeStrip_.StripEnabled( 1 , 15 , false );
 
-      if ( Usb_DevicePath.Count == 0 ) this.HidFound_.Text = this.Lаnguage.DevsHandle0();
+      if ( Usb_DevicePath.Count == 0 ) this.HidFound_.Text = this.Language.DevsHandle0();
 
-      this.Calibre_.Text = this.Lаnguage.Calibre_Text();
-      this.Calibre_.TextItems( 0 , 15 , this.Lаnguage.Calibre_Ext() );
-      this.Calibre_.TextItems( 1 , 15 , this.Lаnguage.Calibre_Int() );
-      this.Calibre_.TextItems( 2 , 15 , this.Lаnguage.Calibre_Excel() );
-      this.Calibre_.TextItems( 3 , 15 , this.Lаnguage.Calibre_Csv() );
-      this.Calibre_.TextItems( 4 , 15 , this.Lаnguage.Calibre_Refreh() );
+      this.Calibre_.Text = this.Language.Calibre_Text();
+      this.Calibre_.TextItems( 0 , 15 , this.Language.Calibre_Ext() );
+      this.Calibre_.TextItems( 1 , 15 , this.Language.Calibre_Int() );
+      this.Calibre_.TextItems( 2 , 15 , this.Language.Calibre_Excel() );
+      this.Calibre_.TextItems( 3 , 15 , this.Language.Calibre_Csv() );
+      this.Calibre_.TextItems( 4 , 15 , this.Language.Calibre_Refreh() );
 
-      this.OffStrip.Text = this.Lаnguage.Key_Off();
-      this.ResetStrip.Text = this.Lаnguage.Key_Reset();
-      this.ReloadStrip.Text = this.Lаnguage.Key_Reload();
+      this.OffStrip.Text = this.Language.Key_Off();
+      this.ResetStrip.Text = this.Language.Key_Reset();
+      this.ReloadStrip.Text = this.Language.Key_Reload();
 
-      this.SaveData_.Text = this.Lаnguage.SaveMesasure_Text();
-      this.SaveData_.TextItems( 0 , 15 , this.Lаnguage.SaveMesasure_Print() );
-      this.SaveData_.TextItems( 1 , 15 , this.Lаnguage.Calibre_Excel() );
-      this.SaveData_.TextItems( 2 , 15 , this.Lаnguage.Calibre_Csv() );
-      this.SaveData_.TextItems( 3 , 15 , this.Lаnguage.Calibre_Refreh() );
+      this.SaveData_.Text = this.Language.SaveMesasure_Text();
+      this.SaveData_.TextItems( 0 , 15 , this.Language.SaveMesasure_Print() );
+      this.SaveData_.TextItems( 1 , 15 , this.Language.Calibre_Excel() );
+      this.SaveData_.TextItems( 2 , 15 , this.Language.Calibre_Csv() );
+      this.SaveData_.TextItems( 3 , 15 , this.Language.Calibre_Refreh() );
 
-      this.ModeStrip_.Text = this.Lаnguage.Mode_Text();
-      this.ModeStrip_.TextItems( 0 , 15 , this.Lаnguage.Mode_ZeroAuto_Text() );
-      this.ModeStrip_.TextItems( 1 , 15 , this.Lаnguage.Mode_Buzz_Text() );
-      this.ModeStrip_.TextItems( 2 , 15 , this.Lаnguage.Mode_Light_Text() );
-      this.ModeStrip_.TextItems( 2 , 0 , this.Lаnguage.Mode_Light_Auto() );
-      this.ModeStrip_.TextItems( 2 , 1 , this.Lаnguage.Mode_Light_On() );
-      this.ModeStrip_.TextItems( 2 , 2 , this.Lаnguage.Mode_Light_Off() );
-      this.ModeStrip_.TextItems( 3 , 15 , this.Lаnguage.Mode_Range_Text() );
+      this.ModeStrip_.Text = this.Language.Mode_Text();
+      this.ModeStrip_.TextItems( 0 , 15 , this.Language.Mode_ZeroAuto_Text() );
+      this.ModeStrip_.TextItems( 1 , 15 , this.Language.Mode_Buzz_Text() );
+      this.ModeStrip_.TextItems( 2 , 15 , this.Language.Mode_Light_Text() );
+      this.ModeStrip_.TextItems( 2 , 0 , this.Language.Mode_Light_Auto() );
+      this.ModeStrip_.TextItems( 2 , 1 , this.Language.Mode_Light_On() );
+      this.ModeStrip_.TextItems( 2 , 2 , this.Language.Mode_Light_Off() );
+      this.ModeStrip_.TextItems( 3 , 15 , this.Language.Mode_Range_Text() );
       this.ModeStrip_.TextItems( 3 , 0 , "1" );
       this.ModeStrip_.TextItems( 3 , 1 , "2" );
-      this.ModeStrip_.TextItems( 4 , 15 , this.Lаnguage.Mode_Stability() );
+      this.ModeStrip_.TextItems( 4 , 15 , this.Language.Mode_Stability() );
       this.ModeStrip_.TextItems( 4 , 0 , "0.5" );
       this.ModeStrip_.TextItems( 4 , 1 , "1" );
       this.ModeStrip_.TextItems( 4 , 2 , "2" );
       this.ModeStrip_.TextItems( 4 , 3 , "4" );
-      this.ModeStrip_.TextItems( 5 , 15 , this.Lаnguage.Mode_rapid() );
-      this.ModeStrip_.TextItems( 5 , 0 , this.Lаnguage.Mode_rapid_0() );
-      this.ModeStrip_.TextItems( 5 , 1 , this.Lаnguage.Mode_rapid_1() );
-      this.ModeStrip_.TextItems( 6 , 15 , this.Lаnguage.Mode_Range_Add() );
-      this.ModeStrip_.TextItems( 7 , 15 , this.Lаnguage.Mode_Calib_Text() );
-      this.ModeStrip_.TextItems( 8 , 15 , this.Lаnguage.Strip_Down_Text() );
-      this.ModeStrip_.TextItems( 8 , 0 , this.Lаnguage.Strip_Down_Value( 0 ) );
-      this.ModeStrip_.TextItems( 8 , 1 , this.Lаnguage.Strip_Down_Value( 1 ) );
-      this.ModeStrip_.TextItems( 8 , 2 , this.Lаnguage.Strip_Down_Value( 2 ) );
-      this.ModeStrip_.TextItems( 8 , 3 , this.Lаnguage.Strip_Down_Value( 3 ) );
-      this.ModeStrip_.TextItems( 9 , 15 , this.Lаnguage.Strip_Stream_Text() );
-      this.ModeStrip_.TextItems( 9 , 0 , this.Lаnguage.Strip_Stream_Permanet() );
-      this.ModeStrip_.TextItems( 9 , 1 , this.Lаnguage.Strip_Stream_Print() );
-      this.ModeStrip_.TextItems( 9 , 2 , this.Lаnguage.Strip_Stream_0() );
-      this.ModeStrip_.TextItems( 10 , 15 , this.Lаnguage.Mode_Update() );
+      this.ModeStrip_.TextItems( 5 , 15 , this.Language.Mode_rapid() );
+      this.ModeStrip_.TextItems( 5 , 0 , this.Language.Mode_rapid_0() );
+      this.ModeStrip_.TextItems( 5 , 1 , this.Language.Mode_rapid_1() );
+      this.ModeStrip_.TextItems( 6 , 15 , this.Language.Mode_Range_Add() );
+      this.ModeStrip_.TextItems( 7 , 15 , this.Language.Mode_Calib_Text() );
+      this.ModeStrip_.TextItems( 8 , 15 , this.Language.Strip_Down_Text() );
+      this.ModeStrip_.TextItems( 8 , 0 , this.Language.Strip_Down_Value( 0 ) );
+      this.ModeStrip_.TextItems( 8 , 1 , this.Language.Strip_Down_Value( 1 ) );
+      this.ModeStrip_.TextItems( 8 , 2 , this.Language.Strip_Down_Value( 2 ) );
+      this.ModeStrip_.TextItems( 8 , 3 , this.Language.Strip_Down_Value( 3 ) );
+      this.ModeStrip_.TextItems( 9 , 15 , this.Language.Strip_Stream_Text() );
+      this.ModeStrip_.TextItems( 9 , 0 , this.Language.Strip_Stream_Permanet() );
+      this.ModeStrip_.TextItems( 9 , 1 , this.Language.Strip_Stream_Print() );
+      this.ModeStrip_.TextItems( 9 , 2 , this.Language.Strip_Stream_0() );
+      this.ModeStrip_.TextItems( 10 , 15 , this.Language.Mode_Update() );
       for ( Int32 i = 0; i < 9; i++ ) for ( Int32 j = 0; j < 16; j++ ) this.ModeStrip_.StripEnabled( i , j , true );
       this.ModeStrip_.StripEnabled( 10 , 15 , true );
       
-      this.SampleID_.Text = this.Lаnguage.ID_Weight();
-      this.SampleID_.TipText = this.Lаnguage.ID_Weight();
+      this.SampleID_.Text = this.Language.ID_Weight();
+      this.SampleID_.TipText = this.Language.ID_Weight();
 
-      this.Disp_Massa_.TipText = this.Lаnguage.Massa_Conn_Tool();
-      this.Disp_Zero_.TipText = this.Lаnguage.Disp_Zero_Tip();
-      this.Disp_Temp_.TipText = this.Lаnguage.Disp_Temp_Tip();
-      this.Disp_Stab_.TipText = this.Lаnguage.Disp_Stab_Tip();
+      this.Disp_Massa_.TipText = this.Language.Massa_Conn_Tool();
+      this.Disp_Zero_.TipText = this.Language.Disp_Zero_Tip();
+      this.Disp_Temp_.TipText = this.Language.Disp_Temp_Tip();
+      this.Disp_Stab_.TipText = this.Language.Disp_Stab_Tip();
       }
 
     private void DefaultRedraw()
@@ -501,10 +502,10 @@ namespace BrameTia
       if ( ( ++this.TimeLoop % 128 == 0 ) && ( this.CurrProcessName != null ) )
         {
         using ( PerformanceCounter pc = new PerformanceCounter( "Process" , "Working Set - Private" , this.CurrProcessName ) )
-          this.Pict_Logo_Tip.SetToolTip( this.Pict_Logo , this.Lаnguage.Logo_Tip() + Environment.NewLine +
+          this.Pict_Logo_Tip.SetToolTip( this.Pict_Logo , this.Language.Logo_Tip() + Environment.NewLine +
                                                           this.AppVersion + Environment.NewLine +
                                                           "Memory " + ( pc.RawValue / 1024 / 1000f ).ToString( "F1" ) + "Mb" +
-                                                          this.Lаnguage.Logo_Tip_Epilog() );
+                                                          this.Language.Logo_Tip_Epilog() );
         }
       }
 
@@ -518,7 +519,7 @@ namespace BrameTia
         if ( ( i % 539 ) == 0 ) { GC.Collect(); GC.WaitForPendingFinalizers(); Thread.Sleep( 170 ); }
         else Thread.Sleep( 200 );
         if ( !this.Wp.FileHandleStatus() )
-          this.Key_OnTare_.Set( this.Lаnguage.Key_Reload() , null , true );
+          this.Key_OnTare_.Set( this.Language.Key_Reload() , null , true );
         if ( this.Wp.ch_GetCurrent < 0 ) this.Wp.ch_CfgFlag2 = Wp.ch_CfgFlag = -2;
         this.ProcessingCurrent();
         this.ProcessingIdent();

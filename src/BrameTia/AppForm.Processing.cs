@@ -26,8 +26,8 @@ namespace BrameTia
 				LangStrip_.StripEnabled(1, 15, false);
 				LangStrip_.StripEnabled(1, 0, false);
 				LangStrip_.StripEnabled(1, 1, false);
-				Disp_Massa_.Text = Lаnguage.Massa_OFF();
-				Key_OnTare_.Set(Lаnguage.Key_OnTare_Off(),Lаnguage.Key_Tare_Tip(),true);  
+				Disp_Massa_.Text = Language.Massa_OFF();
+				Key_OnTare_.Set(Language.Key_OnTare_Off(),Language.Key_Tare_Tip(),true);  
 				Calibre_.Enable = false;
 				Disp_Temp_.Text = Disp_Zero_.Text = Disp_NeedCal_.Text = Disp_Stab_.Text = "";
 				Disp_Temp_.Enable = false;
@@ -58,7 +58,7 @@ namespace BrameTia
         			Wp.ch_MeasId = 1;
         		}
 
-				Key_OnTare_.Set(Lаnguage.Key_OnTare_Tare(), Lаnguage.Key_Tare_Tip(), true);
+				Key_OnTare_.Set(Language.Key_OnTare_Tare(), Language.Key_Tare_Tip(), true);
 				Disp_Zero_.Enable = Disp_Stab_.Enable = Disp_NeedCal_.Enable = true;
 				Disp_Massa_.Enable = true;
 				UnitStrip_.Enable = true;
@@ -82,7 +82,7 @@ namespace BrameTia
 				if (Wp.NeedCalibre != 0)
 				{
 					Disp_NeedCal_.Text = "⯁";
-					Disp_NeedCal_.TipText = Lаnguage.Disp_NeedCaiibre();
+					Disp_NeedCal_.TipText = Language.Disp_NeedCaiibre();
 				}
 					
 				else
@@ -100,7 +100,7 @@ namespace BrameTia
 				SaveData_.StripEnabled(2, 15, false);
 				SaveData_.StripEnabled(3, 15,false);
 				
-				SaveData_.TextItems(3, 15, Lаnguage.LoadMesasure_Text() + (((Wp.MeasAddress & 0x1FFF) * 100 / 8192).ToString("00")) + "%" );
+				SaveData_.TextItems(3, 15, Language.LoadMesasure_Text() + (((Wp.MeasAddress & 0x1FFF) * 100 / 8192).ToString("00")) + "%" );
 			}
 
 			if (Wp.ch_MeasGetData > 0)
@@ -108,7 +108,7 @@ namespace BrameTia
 				SaveData_.StripEnabled(1, 15, ExcelStatusLaunch);
 				SaveData_.StripEnabled(2, 15, (HomeDirectory != null));
 				SaveData_.StripEnabled(3, 15, true);
-				SaveData_.TextItems(3, 15, Lаnguage.Calibre_Refreh());
+				SaveData_.TextItems(3, 15, Language.Calibre_Refreh());
 				Wp.ch_MeasGetData = 0;
 			}
 
@@ -120,7 +120,7 @@ namespace BrameTia
 				Calibre_.StripEnabled(4, 15, false);
 				int ii = (Wp.Calibre_Point - 5376) / 32 * 4;
 				ii += Wp.Calibre_Address / 128 * 16;
-				Calibre_.TextItems(4, 15, Lаnguage.LoadMesasure_Text() + ii.ToString("00") + "%");
+				Calibre_.TextItems(4, 15, Language.LoadMesasure_Text() + ii.ToString("00") + "%");
 			}
 
 			if (Wp.ch_CalibreDate == 4)
@@ -128,7 +128,7 @@ namespace BrameTia
 				Calibre_.StripEnabled(2, 15, ExcelStatusLaunch);
 				Calibre_.StripEnabled(3, 15, (HomeDirectory != null));
 				Calibre_.StripEnabled(4, 15, true);
-				Calibre_.TextItems(4, 15, Lаnguage.Calibre_Refreh());
+				Calibre_.TextItems(4, 15, Language.Calibre_Refreh());
 			}
 
 			if(Wp.ch_MaxW > 0 && Wp.IntWCal > 50000 && Wp.IntWCal < 100000000) 
@@ -145,19 +145,19 @@ namespace BrameTia
 					for (int a = 0; a < 7; a++)
 						UnitStrip_.ChekBox(a, 15, (a == unit) ? true : false);
 
-					UnitStrip_.Text = Lаnguage.Measure_Value(Wp.WeightMode) + " - " + Lаnguage.Unit_Value(unit);
+					UnitStrip_.Text = Language.Measure_Value(Wp.WeightMode) + " - " + Language.Unit_Value(unit);
 				}
 				if (Wp.WeightMode > 0)
-					UnitStrip_.Text = Lаnguage.Measure_Value(Wp.WeightMode);
+					UnitStrip_.Text = Language.Measure_Value(Wp.WeightMode);
 
 				if (Wp.Max != 0)
 				{
-					Disp_Massa_.Text = Lаnguage.Massa_MAX();
+					Disp_Massa_.Text = Language.Massa_MAX();
 					return;
 				}
 				if (Wp.Min != 0)
 				{
-					Disp_Massa_.Text = Lаnguage.Massa_MIN();
+					Disp_Massa_.Text = Language.Massa_MIN();
 					return;
 				}
 
@@ -227,19 +227,19 @@ namespace BrameTia
 				switch (Wp.WeightMode)
 				{
                     case 0:
-						Disp_Massa_.Text = stMassa + Lаnguage.Unit_Engl(unit);
+						Disp_Massa_.Text = stMassa + Language.Unit_Engl(unit);
 						break;
 					case 1:
-						Disp_Massa_.Text = Wp.AltValue.ToString("D") + " " + Lаnguage.AltMeasure_Value(Wp.WeightMode);
+						Disp_Massa_.Text = Wp.AltValue.ToString("D") + " " + Language.AltMeasure_Value(Wp.WeightMode);
 						break;
 					case 2:
-						Disp_Massa_.Text = (Wp.AltValue / 100.0).ToString("F2") + " " + Lаnguage.AltMeasure_Value(Wp.WeightMode);
+						Disp_Massa_.Text = (Wp.AltValue / 100.0).ToString("F2") + " " + Language.AltMeasure_Value(Wp.WeightMode);
 						break;
 					case 3:
 					case 4:
                     case 5:
                     case 6:
-                        Disp_Massa_.Text = stMassa + Lаnguage.Unit_Engl(unit);
+                        Disp_Massa_.Text = stMassa + Language.Unit_Engl(unit);
 						break;
 
 					default:
@@ -304,7 +304,7 @@ namespace BrameTia
 			if (Wp.ch_GetCurrent >= 0)
 				return true;
 
-			Disp_Massa_.Text = Lаnguage.DevsHandle0();
+			Disp_Massa_.Text = Language.DevsHandle0();
 			Disp_Temp_.Text = Disp_Zero_.Text = Disp_NeedCal_.Text = Disp_Stab_.Text = "";
 			Disp_Temp_.Enable = Disp_Zero_.Enable = Disp_NeedCal_.Enable = Disp_Stab_.Enable = false;
 			UnitStrip_.Enable = false;
@@ -322,17 +322,17 @@ namespace BrameTia
 				return;
 			}
 
-			string Mass(int digits, int dots) => ((decimal)digits / (decimal)Math.Pow(10, dots)).ToString("F" + dots) + " " + Lаnguage.Unit_Engl(0);
+			string Mass(int digits, int dots) => ((decimal)digits / (decimal)Math.Pow(10, dots)).ToString("F" + dots) + " " + Language.Unit_Engl(0);
 
-			HidFound_.TipText = Lаnguage.Ident_Model() + Usb_ModelID[HidSelected] + "-" + Usb_ModelWeight[HidSelected] + " / " + ConvertUInt64toString(Wp.BalanceId) + Environment.NewLine +
-				Lаnguage.Ident_HwSw() + Usb_HwDate[HidSelected] + Environment.NewLine +
-				Lаnguage.Ident_Ver() + Usb_Ver[HidSelected] + Environment.NewLine +
-				Lаnguage.Ident_Wrange() + " " + Mass(Wp.MaxMassa, Wp.DotMult) + ((Wp.MaxMassa2 > 0) ? " / " + Mass(Wp.MaxMassa2, Wp.DotMult2) : "") + Environment.NewLine +
-				Lаnguage.Ident_DigitsAP() + " " + Wp.DotMult + ((Wp.MaxMassa2 > 0) ? " / " + Wp.DotMult2 : "") + Environment.NewLine +
-				Lаnguage.Ident_ExCal() + " " + Mass(Wp.WCal, Wp.DotMult) + Environment.NewLine +
-				Lаnguage.Ident_IntW() + " " + ((Wp.IntWCal > 50000 && Wp.IntWCal < 100000000) ? Mass(Wp.IntWCal, Wp.DotMult) : Lаnguage.Ident_WCal()) + Environment.NewLine +
-				Lаnguage.Ident_CalibreN() + " " + Wp.Ncal +
-				Lаnguage.Ident_Epilog();
+			HidFound_.TipText = Language.Ident_Model() + Usb_ModelID[HidSelected] + "-" + Usb_ModelWeight[HidSelected] + " / " + ConvertUInt64toString(Wp.BalanceId) + Environment.NewLine +
+				Language.Ident_HwSw() + Usb_HwDate[HidSelected] + Environment.NewLine +
+				Language.Ident_Ver() + Usb_Ver[HidSelected] + Environment.NewLine +
+				Language.Ident_Wrange() + " " + Mass(Wp.MaxMassa, Wp.DotMult) + ((Wp.MaxMassa2 > 0) ? " / " + Mass(Wp.MaxMassa2, Wp.DotMult2) : "") + Environment.NewLine +
+				Language.Ident_DigitsAP() + " " + Wp.DotMult + ((Wp.MaxMassa2 > 0) ? " / " + Wp.DotMult2 : "") + Environment.NewLine +
+				Language.Ident_ExCal() + " " + Mass(Wp.WCal, Wp.DotMult) + Environment.NewLine +
+				Language.Ident_IntW() + " " + ((Wp.IntWCal > 50000 && Wp.IntWCal < 100000000) ? Mass(Wp.IntWCal, Wp.DotMult) : Language.Ident_WCal()) + Environment.NewLine +
+				Language.Ident_CalibreN() + " " + Wp.Ncal +
+				Language.Ident_Epilog();
 		}
 
 		// The balance's clock in the title of the time menu
@@ -341,7 +341,7 @@ namespace BrameTia
 			bool known = Wp.ch_Time > 0 && Wp.ch_GetCurrent > 0;
 			TimeStrip_.Enable = known;
 			TimeStrip_.StripEnabled(0, 15, known);
-			TimeStrip_.Text = known ? Weight.Wpoll.ParseDate_try(Wp.Device_Date).ToString("dd.MM.yyyy HH:mm:ss") : Lаnguage.SettingTime();
+			TimeStrip_.Text = known ? Weight.Wpoll.ParseDate_try(Wp.Device_Date).ToString("dd.MM.yyyy HH:mm:ss") : Language.SettingTime();
 		}
 
 		// Auto power off, minutes: ModeStrip line 8

@@ -88,9 +88,9 @@ namespace BrameTia
             {
                 IdMaskedText.BackColor = IdColorChange;
 
-                SampleID_.Text = SampleID_.Text.Substring(0, Lаnguage.ID_Weight().Length - 1) + "💾";
+                SampleID_.Text = SampleID_.Text.Substring(0, Language.ID_Weight().Length - 1) + "💾";
 
-                SampleID_.TipText = Lаnguage.ID_WeightTip();
+                SampleID_.TipText = Language.ID_WeightTip();
             }
 
             // Checking for saving
@@ -98,7 +98,7 @@ namespace BrameTia
             {
                 IdMaskedText.BackColor = IdColorNormal;
 
-                SampleID_.Text = Lаnguage.ID_Weight();
+                SampleID_.Text = Language.ID_Weight();
 
                 SampleID_.TipText = "";
             }
