@@ -82,7 +82,7 @@ namespace BrameTia.Tests
             app.Click("CalibreStrip1");
             DateTime now = DateTime.Now;
             app.Click("CalibreStrip4");
-            app.Until(() => Wp.ch_CalibreDate == 4 && Enabled("CalibreStrip3") && Enabled("CalibreStrip2"), 120);
+            app.Until(() => Wp.ch_CalibreDate == Wpoll.CmdStatus.Change && Enabled("CalibreStrip3") && Enabled("CalibreStrip2"), 120);
 
             string[] dates = Wp.DateCalibre.Select(Wpoll.ParseDate_try).Where(d => d.Year >= 2010).Select(d => d.ToString("dd.MM.yyyy")).ToArray();
             Assert.Contains(now.AddDays(-90).ToString("dd.MM.yyyy"), dates);

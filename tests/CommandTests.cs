@@ -104,7 +104,7 @@ namespace BrameTia.Tests
         [Fact]
         public void J8_TimeMenuSetsTheBalanceClockToThePc()
         {
-            Wp.NeedCmd(BitConverter.GetBytes(Packed(DateTime.Now.AddHours(-5))), 41456, 0x5257, 4, false);
+            Wp.NeedCmd(BitConverter.GetBytes(Packed(DateTime.Now.AddHours(-5))), Wpoll.Cmd.Time, Wpoll.Cmd.OperTypeWrite, 4, false);
             app.Until(() => Math.Abs((Wpoll.ParseDate_try(Wp.Device_Date) - DateTime.Now.AddHours(-5)).TotalSeconds) < 5
                             && app.Do(() => app.Field<MenuStrip>("TimeStrip").Enabled && app.Field<ToolStripMenuItem>("TimeStripMenuItem0").Enabled));
             app.Click("TimeStripMenuItem0");
@@ -115,7 +115,7 @@ namespace BrameTia.Tests
         [Fact]
         public void J8_PollSetsAClockYearsOffWhenTheBalanceIsSwitchedOn()
         {
-            Wp.NeedCmd(BitConverter.GetBytes(Packed(new DateTime(2015, 6, 1, 12, 0, 0))), 41456, 0x5257, 4, false);
+            Wp.NeedCmd(BitConverter.GetBytes(Packed(new DateTime(2015, 6, 1, 12, 0, 0))), Wpoll.Cmd.Time, Wpoll.Cmd.OperTypeWrite, 4, false);
             app.Until(() => Wpoll.ParseDate_try(Wp.Device_Date).Year == 2015);
             app.Click("OffStrip");
             app.Until(() => app.Text("Key_OnTare") == Language.Key_OnTare_Off());

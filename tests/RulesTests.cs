@@ -80,7 +80,7 @@ namespace BrameTia.Tests
         {
             Wpoll wp = Poll();
             wp.Usb_HwDateUInt32 = wp.Usb_HwDateId - 1;
-            wp.MeasAddress = 8192 - 16;
+            wp.MeasAddress = Wpoll.MeasMaxAddr - 16;
             Read(wp, "ReadWeight_MeasGetDate", Frame(8176u, 100u | 2u << 28, Date, 200u | 2u << 24, Date + 1));
 
             Assert.Equal(new[] { 100, 200 }, wp.MeasWeight.Skip(1022).ToArray());
@@ -114,7 +114,7 @@ namespace BrameTia.Tests
             wp.ch_CalibreDate = Wpoll.CmdStatus.Undef;
             for (int step = 0; step < 24; step++)
             {
-                Assert.Equal(5376 + step % 4 * 32, wp.Calibre_Point);
+                Assert.Equal(Wpoll.Cmd.GetMainTab_DateCalibre + step % 4 * 32, wp.Calibre_Point);
                 Assert.Equal(step / 4 * 128, wp.Calibre_Address);
                 Read(wp, "ReadWeight_CalibreData", Frame(step == 0 ? Date : 0u, 0u, step == 23 ? Date + 1 : 0u));
             }

@@ -20,7 +20,7 @@ namespace BrameTia
 
         void KeySend(byte Code)
         {
-            Wp.NeedCmd(new byte[] { Code }, 5192, 0x5257, 1, false);
+            Wp.NeedCmd(new byte[] { Code }, Wpoll.Cmd.Key_sw, Wpoll.Cmd.OperTypeWrite, 1, false);
             Pict_Logo.Focus();
         }
 
@@ -42,7 +42,7 @@ namespace BrameTia
 
         void Reset_Click(object sender, EventArgs e)
         {
-            Wp.NeedCmd(new byte[4], 41464, 0x5257, 4, false);
+            Wp.NeedCmd(new byte[4], Wpoll.Cmd.ResetWrite, Wpoll.Cmd.OperTypeWrite, 4, false);
         }
 
         void Reload_Click(object sender, EventArgs e)
@@ -67,7 +67,7 @@ namespace BrameTia
 
         void SinchronizeTime(object sender, EventArgs e)
         {
-            Wp.NeedCmd(Wpoll.TimerCurrentFill(), 41456, 0x5257, 4, false);
+            Wp.NeedCmd(Wpoll.TimerCurrentFill(), Wpoll.Cmd.Time, Wpoll.Cmd.OperTypeWrite, 4, false);
         }
 
         void LangStripMenuItem_Click_(object sender, EventArgs e)
@@ -79,7 +79,7 @@ namespace BrameTia
                 ComboSetValue();
             }
             if (sender == LangStripMenuItem10 || sender == LangStripMenuItem11)
-                Wp.NeedCmd(new byte[] { (byte)((sender == LangStripMenuItem10) ? 0 : 1) }, 4359, 0x5257, 1, false);
+                Wp.NeedCmd(new byte[] { (byte)((sender == LangStripMenuItem10) ? 0 : 1) }, Wpoll.Cmd.LcdLangWrite, Wpoll.Cmd.OperTypeWrite, 1, false);
         }
 
         void ModeFlags_Clik(object sender, EventArgs e)
@@ -89,7 +89,7 @@ namespace BrameTia
             int stability = ModeStrip4.DropDownItems.IndexOf(sender as ToolStripItem);
             if (stability >= 0)
             {
-                Wp.NeedCmd(new byte[] { (byte)stability }, 4197, 0x5257, 1, false);
+                Wp.NeedCmd(new byte[] { (byte)stability }, 4197, Wpoll.Cmd.OperTypeWrite, 1, false);
                 return;
             }
 
@@ -106,14 +106,14 @@ namespace BrameTia
             if (sender == ModeStripAdd) flags ^= 4;
             if (sender == ModeStrip6) flags ^= 16;
             if (flags == Wp.CfgFlag) return;
-            Wp.NeedCmd(BitConverter.GetBytes(flags), 4352, 0x5257, 4, false);
+            Wp.NeedCmd(BitConverter.GetBytes(flags), Wpoll.Cmd.CfgFlagWrite, Wpoll.Cmd.OperTypeWrite, 4, false);
         }
 
         void Down_Click(object sender, EventArgs e)
         {
             int i = ModeStrip7.DropDownItems.IndexOf(sender as ToolStripItem);
             if (i < 0 || i >= OffTimerMinutes.Length) return;
-            Wp.NeedCmd(BitConverter.GetBytes(OffTimerMinutes[i]), 4208, 0x5257, 4, false);
+            Wp.NeedCmd(BitConverter.GetBytes(OffTimerMinutes[i]), Wpoll.Cmd.OffTimer, Wpoll.Cmd.OperTypeWrite, 4, false);
         }
 
         void Hidstem_Click_(object sender, EventArgs e)

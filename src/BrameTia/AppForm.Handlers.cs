@@ -272,7 +272,7 @@ namespace BrameTia
         private void SaveDataRefresh_Click_(object sender, EventArgs e)
         {
             Wp.MeasAddress =0;
-            Wp.ch_MeasGetData = Wp.ch_MeasSetAddress = -1;
+            Wp.ch_MeasGetData = Wp.ch_MeasSetAddress = Wpoll.CmdStatus.Undef;
             Pict_Logo.Focus();
         }
 

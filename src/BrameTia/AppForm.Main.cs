@@ -520,7 +520,7 @@ namespace BrameTia
         else Thread.Sleep( 200 );
         if ( !this.Wp.FileHandleStatus() )
           this.Key_OnTare_.Set( this.Language.Key_Reload() , null , true );
-        if ( this.Wp.ch_GetCurrent < 0 ) this.Wp.ch_CfgFlag2 = Wp.ch_CfgFlag = -2;
+        if ( this.Wp.ch_GetCurrent < 0 ) this.Wp.ch_CfgFlag2 = Wp.ch_CfgFlag = Wpoll.CmdStatus.Not;
         this.ProcessingCurrent();
         this.ProcessingIdent();
         this.ProcessingTime();

@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using Microsoft.VisualBasic;
 using System;
 using MyForm.Control;
+using Weight;
 using System.Windows.Forms;
 
 namespace BrameTia
@@ -20,9 +21,9 @@ namespace BrameTia
 			if (!Processing_Undefine())
 				return;
 
-			if (Wp.ch_GetCurrent == 4 && Wp.OnOFF != 0)
+			if (Wp.ch_GetCurrent == Wpoll.CmdStatus.Change && Wp.OnOFF != 0)
 			{
-				Wp.ch_Kaprox = -1;
+				Wp.ch_Kaprox = Wpoll.CmdStatus.Undef;
 				LangStrip_.StripEnabled(1, 15, false);
 				LangStrip_.StripEnabled(1, 0, false);
 				LangStrip_.StripEnabled(1, 1, false);
@@ -50,12 +51,12 @@ namespace BrameTia
 			if (Wp.ch_GetCurrent > 0)
             {
             	
-            	if (Wp.ch_MeasId == 4)
+            	if (Wp.ch_MeasId == Wpoll.CmdStatus.Change)
         		{
         			MeasIdStringValidate = IdValidityString(Wp.MeasIdString);
         			if(SampleID_.Text[SampleID_.Text.Length - 1] == ' ')
         				IdMasked_Text = MeasIdStringValidate;
-        			Wp.ch_MeasId = 1;
+        			Wp.ch_MeasId = Wpoll.CmdStatus.Ok;
         		}
 
 				Key_OnTare_.Set(Language.Key_OnTare_Tare(), Language.Key_Tare_Tip(), true);
@@ -100,7 +101,7 @@ namespace BrameTia
 				SaveData_.StripEnabled(2, 15, false);
 				SaveData_.StripEnabled(3, 15,false);
 				
-				SaveData_.TextItems(3, 15, Language.LoadMesasure_Text() + (((Wp.MeasAddress & 0x1FFF) * 100 / 8192).ToString("00")) + "%" );
+				SaveData_.TextItems(3, 15, Language.LoadMesasure_Text() + (((Wp.MeasAddress & (Wpoll.MeasMaxAddr - 1)) * 100 / Wpoll.MeasMaxAddr).ToString("00")) + "%" );
 			}
 
 			if (Wp.ch_MeasGetData > 0)
@@ -118,12 +119,12 @@ namespace BrameTia
 				Calibre_.StripEnabled(2, 15, false);
 				Calibre_.StripEnabled(3, 15, false);
 				Calibre_.StripEnabled(4, 15, false);
-				int ii = (Wp.Calibre_Point - 5376) / 32 * 4;
+				int ii = (Wp.Calibre_Point - Wpoll.Cmd.GetMainTab_DateCalibre) / 32 * 4;
 				ii += Wp.Calibre_Address / 128 * 16;
 				Calibre_.TextItems(4, 15, Language.LoadMesasure_Text() + ii.ToString("00") + "%");
 			}
 
-			if (Wp.ch_CalibreDate == 4)
+			if (Wp.ch_CalibreDate == Wpoll.CmdStatus.Change)
 			{
 				Calibre_.StripEnabled(2, 15, ExcelStatusLaunch);
 				Calibre_.StripEnabled(3, 15, (HomeDirectory != null));
@@ -134,7 +135,7 @@ namespace BrameTia
 			if(Wp.ch_MaxW > 0 && Wp.IntWCal > 50000 && Wp.IntWCal < 100000000) 
 				Calibre_.StripEnabled(1, 15, true);
 
-			if (Wp.ch_GetCurrent == 4)
+			if (Wp.ch_GetCurrent == Wpoll.CmdStatus.Change)
 			{
 				Disp_Temp_.Text = (Wp.Temp / 1000.0).ToString("F1") + " ºС";
 				Disp_Temp_.Enable = true;
@@ -292,7 +293,7 @@ namespace BrameTia
 			Array.Clear(wrdata,0,wrdata.Length);
             wrdata[0] = (byte)(7 & v);
             
-			Wp.NeedCmd(wrdata, 4356, 0x5257, 1, false);
+			Wp.NeedCmd(wrdata, Wpoll.Cmd.UnitWrite, Wpoll.Cmd.OperTypeWrite, 1, false);
 
 			Pict_Logo.Focus();
 			WaitMainsEnable(saveC, 333);

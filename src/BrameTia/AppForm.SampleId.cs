@@ -14,40 +14,40 @@ namespace BrameTia
         // Normalize
         private void ChangeEndProcessing()
         {
-            if (Wp.ch_CfgFlag == 4)
-            { Wp.ch_CfgFlag = 1; }
-            if (Wp.ch_CfgFlag2 == 4)
-            { Wp.ch_CfgFlag2 = 1; }
-            if (Wp.ch_GetCurrent == 4)
-            { Wp.ch_GetCurrent = 1; }
-            if (Wp.ch_DotBits == 4)
-            { Wp.ch_DotBits = 1; }
-            if (Wp.ch_Time == 4)
-            { Wp.ch_Time = 1; }
-            if (Wp.ch_MaxW == 4)
-            { Wp.ch_MaxW = 1; }
-            if (Wp.ch_Kaprox == 4)
-            { Wp.ch_Kaprox = 1; }
-            if (Wp.ch_OffTimer == 4)
-            { Wp.ch_OffTimer = 1; }
-            if (Wp.ch_CfgFlag == -1)
-            { Wp.ch_CfgFlag = -2; }
-            if (Wp.ch_CfgFlag2 == -1)
-            { Wp.ch_CfgFlag2 = -2; }
-            if (Wp.ch_GetCurrent == -1)
-            { Wp.ch_GetCurrent = -2; }
-            if (Wp.ch_DotBits == -1)
-            { Wp.ch_DotBits = -2; }
-            if (Wp.ch_Time == -1)
-            { Wp.ch_Time = -2; }
-            if (Wp.ch_MaxW == -1)
-            { Wp.ch_MaxW = -2; }
-            if (Wp.ch_Kaprox == -1)
-            { Wp.ch_Kaprox = -2; }
-            if (Wp.ch_OffTimer == -1)
-            { Wp.ch_OffTimer = -2; }
-            if (Wp.ch_MeasId == -1)
-            { Wp.ch_MeasId = -2; }
+            if (Wp.ch_CfgFlag == Wpoll.CmdStatus.Change)
+            { Wp.ch_CfgFlag = Wpoll.CmdStatus.Ok; }
+            if (Wp.ch_CfgFlag2 == Wpoll.CmdStatus.Change)
+            { Wp.ch_CfgFlag2 = Wpoll.CmdStatus.Ok; }
+            if (Wp.ch_GetCurrent == Wpoll.CmdStatus.Change)
+            { Wp.ch_GetCurrent = Wpoll.CmdStatus.Ok; }
+            if (Wp.ch_DotBits == Wpoll.CmdStatus.Change)
+            { Wp.ch_DotBits = Wpoll.CmdStatus.Ok; }
+            if (Wp.ch_Time == Wpoll.CmdStatus.Change)
+            { Wp.ch_Time = Wpoll.CmdStatus.Ok; }
+            if (Wp.ch_MaxW == Wpoll.CmdStatus.Change)
+            { Wp.ch_MaxW = Wpoll.CmdStatus.Ok; }
+            if (Wp.ch_Kaprox == Wpoll.CmdStatus.Change)
+            { Wp.ch_Kaprox = Wpoll.CmdStatus.Ok; }
+            if (Wp.ch_OffTimer == Wpoll.CmdStatus.Change)
+            { Wp.ch_OffTimer = Wpoll.CmdStatus.Ok; }
+            if (Wp.ch_CfgFlag == Wpoll.CmdStatus.Undef)
+            { Wp.ch_CfgFlag = Wpoll.CmdStatus.Not; }
+            if (Wp.ch_CfgFlag2 == Wpoll.CmdStatus.Undef)
+            { Wp.ch_CfgFlag2 = Wpoll.CmdStatus.Not; }
+            if (Wp.ch_GetCurrent == Wpoll.CmdStatus.Undef)
+            { Wp.ch_GetCurrent = Wpoll.CmdStatus.Not; }
+            if (Wp.ch_DotBits == Wpoll.CmdStatus.Undef)
+            { Wp.ch_DotBits = Wpoll.CmdStatus.Not; }
+            if (Wp.ch_Time == Wpoll.CmdStatus.Undef)
+            { Wp.ch_Time = Wpoll.CmdStatus.Not; }
+            if (Wp.ch_MaxW == Wpoll.CmdStatus.Undef)
+            { Wp.ch_MaxW = Wpoll.CmdStatus.Not; }
+            if (Wp.ch_Kaprox == Wpoll.CmdStatus.Undef)
+            { Wp.ch_Kaprox = Wpoll.CmdStatus.Not; }
+            if (Wp.ch_OffTimer == Wpoll.CmdStatus.Undef)
+            { Wp.ch_OffTimer = Wpoll.CmdStatus.Not; }
+            if (Wp.ch_MeasId == Wpoll.CmdStatus.Undef)
+            { Wp.ch_MeasId = Wpoll.CmdStatus.Not; }
         }
 
         #endregion
@@ -205,7 +205,7 @@ namespace BrameTia
 
             SendParam[7] = 0;
 
-            Wp.NeedCmd(SendParam, 4432, 21079, 8, false);
+            Wp.NeedCmd(SendParam, Wpoll.Cmd.MeasId, Wpoll.Cmd.OperTypeWrite, 8, false);
         }
 
         // Processing of input values 
@@ -289,8 +289,8 @@ namespace BrameTia
             Calibre_.StripEnabled(4, 15, false);
 
             Wp.Calibre_Address = 0;
-            Wp.Calibre_Point = 5376;
-            Wp.ch_CalibreDate = -1;
+            Wp.Calibre_Point = Wpoll.Cmd.GetMainTab_DateCalibre;
+            Wp.ch_CalibreDate = Wpoll.CmdStatus.Undef;
 
             Pict_Logo.Focus();
         }

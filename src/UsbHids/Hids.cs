@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Win32.SafeHandles;
 using Env = BrameTia.AppForm;
+using Cmd = Weight.Wpoll.Cmd;
 using System.Threading;
 
 namespace UsbHids
@@ -102,14 +103,14 @@ namespace UsbHids
             }
 
             var InBuffLength = 6;
-            if (OperType == 0x4453)
+            if (OperType == Cmd.OperTypeReadParam)
             {
                 // 'DS'
                 InBuffLength = Math.Min(56, 6 + (ExchCount & 0x00ff));
-                OperType = 0x4452;  //'RD'
+                OperType = Cmd.OperTypeRead;  //'RD'
                 ExchCount = (ushort)(ExchCount >> 8);
             }
-            if (OperType == 0x5257)
+            if (OperType == Cmd.OperTypeWrite)
             {
                 // 'WR'
                 InBuffLength = Math.Min(56, 6 + ExchCount);
@@ -131,7 +132,7 @@ namespace UsbHids
             int WriteCount = 0;
             int ReadCount = 0;
 
-            if (Address == 0x1150)
+            if (Address == Cmd.MeasId)
             {
                 SignWork = 0x01;
             }
@@ -210,7 +211,7 @@ namespace UsbHids
             {
                 Array.Copy(OutBuff, 13, ExchBuff, 0, Math.Min(ExchBuff.Length, OutBuff.Length - 1 - 12));
             }
-            if (OperType != 0x4452) // 'RD'
+            if (OperType != Cmd.OperTypeRead) // 'RD'
             {
                 return -2;   // не правильный ответ в OperType
             }

@@ -203,7 +203,7 @@ namespace Weight
             for (var i = 0; i < NeedCMD.Length; i++)
                 NeedCMD[i].NeedCmdAddr = 0;
 
-            ch_GetCurrent = ch_CfgFlag = ch_CfgFlag2 = ch_MaxW = ch_DotBits = ch_Time = ch_Kaprox = ch_OffTimer = ch_MeasId = ch_CalibreDate = ch_MeasSetAddress = ch_MeasGetData = -1;
+            ch_GetCurrent = ch_CfgFlag = ch_CfgFlag2 = ch_MaxW = ch_DotBits = ch_Time = ch_Kaprox = ch_OffTimer = ch_MeasId = ch_CalibreDate = ch_MeasSetAddress = ch_MeasGetData = CmdStatus.Undef;
             LcdType = 255;
             WeightMode = 0;
             Device_Date = 0;
