@@ -596,7 +596,7 @@ namespace MyForm
                                     ToolStripMenuItemDropDownItemDropDownItem.Enabled = MenuStripEnabled_[i, ii];
                                     ToolStripMenuItemDropDownItemDropDownItem.Text = TextItems_[i, ii];
 
-                                    ToolStripMenuItemDropDownItemDropDownItem.Visible = TextItems_[i, ii] == null ? false : true;
+                                    ToolStripMenuItemDropDownItemDropDownItem.Visible = TextItems_[i, ii] != null;
                                 }
                             }
                         }

@@ -79,8 +79,7 @@ namespace MyUtil
 
         public static string SetHomeDirectory(out string HomeDirectoryError)
         {
-            var Directory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\BrameTia";
-            var drcty = Directory;
+            var drcty = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\BrameTia";
             HomeDirectoryError = null;
             try
             {

@@ -79,10 +79,10 @@ namespace BrameTia
                                          System.Environment.MachineName;
             //-------------------------------
             MyWorksheet.Cells[iRow += 2, 2] = "Дата протокола" + Environment.NewLine + "Protocol date";
-            MyWorksheet.Cells[iRow, 3] = DateTime.Now.ToString("dd.MM.yyyy"); ;
+            MyWorksheet.Cells[iRow, 3] = DateTime.Now.ToString("dd.MM.yyyy");
             //-------------------------------
             MyWorksheet.Cells[iRow += 2, 2] = "Время протокола" + Environment.NewLine + "Protocol time";
-            MyWorksheet.Cells[iRow, 3] = DateTime.Now.ToString("HH:mm:ss"); ;
+            MyWorksheet.Cells[iRow, 3] = DateTime.Now.ToString("HH:mm:ss");
             //-------------------------------
             // Объединение ячеек в один диапазон
             // и применяем к нему границы && ... 
@@ -190,9 +190,8 @@ namespace BrameTia
                               Excel.XlFileFormat.xlExcel8, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                               Type.Missing, Type.Missing, Type.Missing);
             }
-            catch (System.Runtime.InteropServices.COMException ex)
+            catch (System.Runtime.InteropServices.COMException)
             {
-                string strErr = ex.Message;
             }
             //------------------------------------------
         }

@@ -119,9 +119,8 @@ namespace BrameTia
                     Type.Missing, Type.Missing, Type.Missing,
                     Type.Missing, Type.Missing, Type.Missing);
             }
-            catch (COMException com)
+            catch (COMException)
             {
-                String ee = com.Message;
                 return;
             }
         }

@@ -60,7 +60,7 @@ namespace BrameTia
             GC.WaitForPendingFinalizers();
             Cursor.Current = CursorSaved;
             this.Enabled = true;
-            this.Cursor = (Cursor)null;
+            this.Cursor = null;
         }
         void pict_Column_Paint(object sender, PaintEventArgs e)
         {

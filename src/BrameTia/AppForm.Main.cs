@@ -262,7 +262,7 @@ namespace BrameTia
       this.IdMaskedText_Load();
 
       HidsFound = new HidsSearch( @"PSE WeightA Controller" );
-      this.HomeDirectory = this.HomeDirectory = MyUtil.ByteWord.SetHomeDirectory( out this.HomeDirectoryError );
+      this.HomeDirectory = MyUtil.ByteWord.SetHomeDirectory( out this.HomeDirectoryError );
       this.ExcelStatusLaunch = this.ExcelCanLaunch();
 
       this.Hide();
@@ -388,8 +388,8 @@ namespace BrameTia
       {
       this.Pict_Logo_Tip.SetToolTip( this.Pict_Logo , this.Language.Logo_Tip() + this.AppVersion + this.Language.Logo_Tip_Epilog() );
 
-      this.LangStrip_.ChekBox( 0 , 0 , this.Language.Language == 0 ? true : false );
-      this.LangStrip_.ChekBox( 0 , 1 , this.Language.Language != 0 ? true : false );
+      this.LangStrip_.ChekBox( 0 , 0 , this.Language.Language == 0 );
+      this.LangStrip_.ChekBox( 0 , 1 , this.Language.Language != 0 );
 
       this.UnitStrip.Enabled = this.UnitStrip_.Enable = false;
       this.UnitStrip_.Text = this.Language.Unit_Text();
@@ -509,7 +509,7 @@ namespace BrameTia
         }
       }
 
-    private void InvokeAppUserProc() => this.Invoke( new MethodInvoker( new Action( () => { InvokeAppUserRedraw(); } ) ) );
+    private void InvokeAppUserProc() => this.Invoke( new MethodInvoker( InvokeAppUserRedraw ) );
     public void ThreadAppUserProc()
       {
       Int32 i = 0;

@@ -77,8 +77,8 @@ namespace BrameTia
 				}
 				if (Wp.Zero == 0)
 					Disp_Stab_.Text = (Wp.Stab == 0) ? "" : "⮞⮜";
-				Disp_Zero_.Enable = (Disp_Zero_.Text == "") ? false : true;
-				Disp_Stab_.Enable = (Disp_Stab_.Text == "") ? false : true;
+				Disp_Zero_.Enable = Disp_Zero_.Text != "";
+				Disp_Stab_.Enable = Disp_Stab_.Text != "";
             	
 				if (Wp.NeedCalibre != 0)
 				{
@@ -144,7 +144,7 @@ namespace BrameTia
 				if (Wp.WeightMode == 0 && unit >= 0)
 				{
 					for (int a = 0; a < 7; a++)
-						UnitStrip_.ChekBox(a, 15, (a == unit) ? true : false);
+						UnitStrip_.ChekBox(a, 15, a == unit);
 
 					UnitStrip_.Text = Language.Measure_Value(Wp.WeightMode) + " - " + Language.Unit_Value(unit);
 				}
@@ -191,7 +191,6 @@ namespace BrameTia
 						mDot = mDot - 1;
 						break;
 					case 7:
-						mDot = mDot;
 						break;
 				}
 
@@ -266,19 +265,19 @@ namespace BrameTia
 			int v = 60000 - 17670;
 			
 			if (sender == UnitStrip0)
-				v = (int)0;
+				v = 0;
 			if (sender == UnitStrip1)
-				v = (int)1;
+				v = 1;
 			if (sender == UnitStrip2)
-				v = (int)2;
+				v = 2;
 			if (sender == UnitStrip3)
-				v = (int)3;
+				v = 3;
 			if (sender == UnitStrip4)
-				v = (int)4;
+				v = 4;
 			if (sender == UnitStrip5)
-				v = (int)5;
+				v = 5;
 			if (sender == UnitStrip6)
-				v = (int)6;
+				v = 6;
 			if (60000 - 17670 == v)
 				return;
 

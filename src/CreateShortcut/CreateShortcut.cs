@@ -63,7 +63,7 @@ namespace CreateShortcut
 
 			try
 			{
-				DirectoryInfo SorceRoot = Directory.CreateDirectory(AppFolderPath);			// Ensure the target destination exists.
+				Directory.CreateDirectory(AppFolderPath);			// Ensure the target destination exists.
 			}
 			catch (Exception E)
 			{

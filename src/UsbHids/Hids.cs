@@ -41,7 +41,7 @@ namespace UsbHids
                 IntPtr.Zero,
                 Win32Interface.Kernel32.OPEN_EXISTING,
                 Win32Interface.Kernel32.FILE_ATTRIBUTE_NORMAL,
-                (byte)0);
+                0);
             if (!FileHandleStatus())
             {
                 UsbWeightClose();
@@ -126,7 +126,7 @@ namespace UsbHids
             }
             MyUtil.ByteWord.ArrayByteUInt16(InBuff, 6 + InBuffLength, MyUtil.ByteWord.CRC16(InBuff, InBuffLength + 6));
 
-            OutBuff[0] = (byte)0;
+            OutBuff[0] = 0;
             Array.Copy(InBuff, 0, OutBuff, 1, InBuff.Length - 1);
 
             int WriteCount = 0;
@@ -198,7 +198,7 @@ namespace UsbHids
 
             // msg buf size
             InBuffLength = BitConverter.ToUInt16(InBuff, 4);
-            InBuffLength = Math.Min((ushort)56, InBuffLength);
+            InBuffLength = Math.Min(56, InBuffLength);
             // checksum
             if (MyUtil.ByteWord.CRC16(InBuff, InBuffLength + 6) != BitConverter.ToUInt16(InBuff, 6 + InBuffLength))
             {

@@ -109,7 +109,7 @@ namespace UsbHids
                     }
                     else
                     {
-                        devicePath[0] = devicePath[1] = (char)32;
+                        devicePath[0] = devicePath[1] = ' ';
                         var path = new string(devicePath).Remove(0, 2).Trim('\0');
                         var FileHandleHids = Win32Interface.Kernel32.
                             CreateFile(
@@ -170,7 +170,7 @@ namespace UsbHids
 
                             if (Buff[1] != Request[1] || Buff[2] != Request[2] || Buff[3] != Request[3] || Buff[4] != 0x3c
                                 || Buff[6] != Request[6] || Buff[7] != Request[7]
-                                || Buff[11] != (int)'R' || Buff[12] != (int)'D')
+                                || Buff[11] != 'R' || Buff[12] != 'D')
                             {
                                 return null;
                             }

@@ -20,9 +20,9 @@ namespace Weight
             while (NeedCMD[i].NeedCmdAddr != 0) i++;
 
             Array.Copy(Data, NeedCMD[i].NeedCmdBuff, Math.Min(Data.Length, NeedCMD[i].NeedCmdBuff.Length));  
-            NeedCMD[i].NeedCmdOperType = (ushort)OperType;
-            NeedCMD[i].NeedCmdLen = (ushort)DataLen;
-            NeedCMD[i].NeedCmdAddr = (ushort)Adr; // last: the poll sends an entry as soon as it has an address
+            NeedCMD[i].NeedCmdOperType = OperType;
+            NeedCMD[i].NeedCmdLen = DataLen;
+            NeedCMD[i].NeedCmdAddr = Adr; // last: the poll sends an entry as soon as it has an address
             MultipleCommand = Multiple;
         }
 
@@ -221,7 +221,7 @@ namespace Weight
             ResetDefineAllParametr();
             Usb_HwDate = Usb_HwDate_;
             uint dateVersion;
-            Usb_HwDateUInt32 = (uint)(uint.TryParse(Usb_HwDate_.Substring(0, 8), out dateVersion) ? dateVersion : 0);
+            Usb_HwDateUInt32 = uint.TryParse(Usb_HwDate_.Substring(0, 8), out dateVersion) ? dateVersion : 0;
 
             AppForm.UsbHIDs.UsbWeightOpen(UsbPath);
         }
@@ -441,7 +441,7 @@ namespace Weight
             AdcTare = BitConverter.ToUInt32(Read, 12);
             Massa = BitConverter.ToUInt32(Read, 16);
             AltValue = BitConverter.ToUInt32(Read, 20);
-            Temp = (int)BitConverter.ToUInt16(Read, 26) * 1000 / 256;
+            Temp = BitConverter.ToUInt16(Read, 26) * 1000 / 256;
             var temp = BitConverter.ToUInt32(Read, 44);
             Znak = temp & 0x1;
             if ((OnOFF != (temp & 0x2)) && ((temp & 0x2) == 0)) NowOn = 0;
