@@ -133,19 +133,19 @@ namespace BrameTia
             Keys KeyPressed = e.KeyCode;
 
             // Buttons Ascii ClA...Z
-            if ((int)KeyPressed >= 65 && (int)KeyPressed <= 90)
+            if (KeyPressed >= Keys.A && KeyPressed <= Keys.Z)
             { return; }
 
             // Buttons Ascii Cl 0...9
-            if ((int)KeyPressed >= 48 && (int)KeyPressed <= 57)
+            if (KeyPressed >= Keys.D0 && KeyPressed <= Keys.D9)
             { return; }
 
             // Buttons Ascii Cl Numpad 1 0...9
-            if ((int)KeyPressed >= 96 && (int)KeyPressed <= 105)
+            if (KeyPressed >= Keys.NumPad0 && KeyPressed <= Keys.NumPad9)
             { return; }
 
             // Editing keys: Backspace, Shift, End, Home, arrows, Delete
-            if (KeyPressed == Keys.Back || KeyPressed == Keys.ShiftKey || (int)KeyPressed >= 35 && (int)KeyPressed <= 40 || KeyPressed == Keys.Delete)
+            if (KeyPressed == Keys.Back || KeyPressed == Keys.ShiftKey || KeyPressed >= Keys.End && KeyPressed <= Keys.Down || KeyPressed == Keys.Delete)
             { return; }
 
             // Warning Error color char
