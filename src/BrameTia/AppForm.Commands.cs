@@ -116,7 +116,7 @@ namespace BrameTia
             Wp.NeedCmd(BitConverter.GetBytes(OffTimerMinutes[i]), Wpoll.Cmd.OffTimer, Wpoll.Cmd.OperTypeWrite, 4, false);
         }
 
-        void Hidstem_Click_(object sender, EventArgs e)
+        void HidsStripItem_Click_(object sender, EventArgs e)
         {
             int i = HidsStripItem.DropDownItems.IndexOf(sender as ToolStripItem);
             if (i < 0 || i >= Usb_DevicePath.Count) return;

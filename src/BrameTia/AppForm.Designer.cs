@@ -389,82 +389,82 @@ namespace BrameTia
             // HidsStripItem_00
             // 
             this.HidsStripItem_00.Name = "HidsStripItem_00";
-            this.HidsStripItem_00.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_00.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_01
             // 
             this.HidsStripItem_01.Name = "HidsStripItem_01";
-            this.HidsStripItem_01.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_01.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_02
             // 
             this.HidsStripItem_02.Name = "HidsStripItem_02";
-            this.HidsStripItem_02.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_02.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_03
             // 
             this.HidsStripItem_03.Name = "HidsStripItem_03";
-            this.HidsStripItem_03.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_03.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_04
             // 
             this.HidsStripItem_04.Name = "HidsStripItem_04";
-            this.HidsStripItem_04.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_04.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_05
             // 
             this.HidsStripItem_05.Name = "HidsStripItem_05";
-            this.HidsStripItem_05.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_05.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_06
             // 
             this.HidsStripItem_06.Name = "HidsStripItem_06";
-            this.HidsStripItem_06.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_06.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_07
             // 
             this.HidsStripItem_07.Name = "HidsStripItem_07";
-            this.HidsStripItem_07.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_07.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_08
             // 
             this.HidsStripItem_08.Name = "HidsStripItem_08";
-            this.HidsStripItem_08.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_08.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_09
             // 
             this.HidsStripItem_09.Name = "HidsStripItem_09";
-            this.HidsStripItem_09.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_09.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_10
             // 
             this.HidsStripItem_10.Name = "HidsStripItem_10";
-            this.HidsStripItem_10.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_10.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_11
             // 
             this.HidsStripItem_11.Name = "HidsStripItem_11";
-            this.HidsStripItem_11.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_11.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_12
             // 
             this.HidsStripItem_12.Name = "HidsStripItem_12";
-            this.HidsStripItem_12.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_12.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_13
             // 
             this.HidsStripItem_13.Name = "HidsStripItem_13";
-            this.HidsStripItem_13.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_13.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_14
             // 
             this.HidsStripItem_14.Name = "HidsStripItem_14";
-            this.HidsStripItem_14.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_14.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // HidsStripItem_15
             // 
             this.HidsStripItem_15.Name = "HidsStripItem_15";
-            this.HidsStripItem_15.Click += new System.EventHandler(this.Hidstem_Click);
+            this.HidsStripItem_15.Click += new System.EventHandler(this.HidsStripItem_Click);
             // 
             // ModeStrip
             // 

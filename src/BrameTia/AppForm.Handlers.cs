@@ -276,9 +276,9 @@ namespace BrameTia
             Pict_Logo.Focus();
         }
 
-        void Hidstem_Click(object sender, EventArgs e)
+        void HidsStripItem_Click(object sender, EventArgs e)
         {
-            Hidstem_Click_(sender, e);
+            HidsStripItem_Click_(sender, e);
         }
 
         private void ReloadStrip_Click(object sender, EventArgs e)

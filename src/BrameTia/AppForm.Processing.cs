@@ -83,7 +83,7 @@ namespace BrameTia
 				if (Wp.NeedCalibre != 0)
 				{
 					Disp_NeedCal_.Text = "⯁";
-					Disp_NeedCal_.TipText = Language.Disp_NeedCaiibre();
+					Disp_NeedCal_.TipText = Language.Disp_NeedCalibre();
 				}
 					
 				else

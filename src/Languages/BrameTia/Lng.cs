@@ -451,7 +451,7 @@ namespace Languages.BrameTia
 			return "Weight fixation indicator";
 		}
 		
-		public string Disp_NeedCaiibre()
+		public string Disp_NeedCalibre()
 		{
 			if (_Language is (int)Lang.Rus) return "Необходимость калибровки";
 			return "Indication of need for calibration";
