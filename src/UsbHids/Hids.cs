@@ -138,30 +138,30 @@ namespace UsbHids
             }
 
             SignWork = 0x01;
-            bool errStatus = false;
+            bool okStatus = false;
 
             UsbExchangeMutex.WaitOne();
             try
             {
-                errStatus = Win32Interface.Kernel32.
+                okStatus = Win32Interface.Kernel32.
                 WriteFile(FileHandle, OutBuff, 65, ref WriteCount, IntPtr.Zero);
-                if (!errStatus)
+                if (!okStatus)
                 {
                     FileHandle.Close();
                     UsbExchangeMutex.ReleaseMutex();
                     if (UsbWeightOpen())
                     {
                         UsbExchangeMutex.WaitOne();
-                        errStatus = Win32Interface.Kernel32.
+                        okStatus = Win32Interface.Kernel32.
                     WriteFile(FileHandle, OutBuff, 65, ref WriteCount, IntPtr.Zero);
                     }
                 }
 
-                if (errStatus)
+                if (okStatus)
                 {
                     ReadCount = 0;
                     SignWork = 0x02;
-                    errStatus = Win32Interface.Kernel32.
+                    okStatus = Win32Interface.Kernel32.
                     ReadFile(Env.UsbHIDs.FileHandle, OutBuff, 65, ref ReadCount, IntPtr.Zero);
                     SignWork = 0x00;
                 }
@@ -178,7 +178,7 @@ namespace UsbHids
             catch (ObjectDisposedException) { }
             catch (ApplicationException) { }
 
-            if (errStatus == false)
+            if (okStatus == false)
             {
                 UsbWeightClose();
                 return -1;

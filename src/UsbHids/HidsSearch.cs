@@ -20,14 +20,14 @@ namespace UsbHids
 
         public int HidsStatus = -1;   // Result searching USB Hid - in list
 
-        private string strRequiredPath;
+        private string strRequiredProduct;
         public int HidsPathChange;
 
         public Thread ThreadSearch;
 
         public HidsSearch(string FindHID)
         {
-            strRequiredPath = FindHID;
+            strRequiredProduct = FindHID;
             ThreadSearch = new Thread(FindingHidPathName);
             ThreadSearch.Start();
         }
@@ -131,9 +131,9 @@ namespace UsbHids
                             Array.Copy(Request, Buff, Math.Min(Request.Length, Buff.Length));
 
                             int WriteCount = 0;
-                            bool WriteErrStatus__ = Win32Interface.Kernel32.
+                            bool WriteOkStatus = Win32Interface.Kernel32.
                             WriteFile(FileHandleHids, Buff, 65, ref WriteCount, IntPtr.Zero);
-                            if (!WriteErrStatus__)
+                            if (!WriteOkStatus)
                             {
                                 FileHandleHids.Close();
                                 FileHandleHids.Dispose();
@@ -149,9 +149,9 @@ namespace UsbHids
                                 if (FileHandleHids.IsClosed) return null;
                                 if (FileHandleHids.IsInvalid) return null;
 
-                                WriteErrStatus__ = Win32Interface.Kernel32.
+                                WriteOkStatus = Win32Interface.Kernel32.
                             WriteFile(FileHandleHids, Buff, 65, ref WriteCount, IntPtr.Zero);
-                                if (!WriteErrStatus__)
+                                if (!WriteOkStatus)
                                 {
                                     FileHandleHids.Close();
                                     FileHandleHids.Dispose();
@@ -160,10 +160,10 @@ namespace UsbHids
                             }
 
                             int ReadCount = 0;
-                            bool ReadErrStatus__ = Win32Interface.Kernel32.
+                            bool ReadOkStatus = Win32Interface.Kernel32.
                             ReadFile(FileHandleHids, Buff, 65, ref ReadCount, IntPtr.Zero);
 
-                            if (ReadCount == 0 || !ReadErrStatus__)
+                            if (ReadCount == 0 || !ReadOkStatus)
                             {
                                 return null;
                             }
@@ -191,7 +191,7 @@ namespace UsbHids
                             continue;
                         }
 
-                        if (!Encoding.Unicode.GetString(ReadBuf, 0, ReadBuf.Length).StartsWith(strRequiredPath, StringComparison.Ordinal))
+                        if (!Encoding.Unicode.GetString(ReadBuf, 0, ReadBuf.Length).StartsWith(strRequiredProduct, StringComparison.Ordinal))
                         {
                             FileHandleHids.Close();
                             FileHandleHids.Dispose();
@@ -248,14 +248,14 @@ namespace UsbHids
                                 {
                                     string str = Encoding.Unicode.GetString(ReadBuf, 0, ReadBuf.Length);
 
-                                    for (var ch = 0; ch < strRequiredPath.Length; ch++)
+                                    for (var ch = 0; ch < strRequiredProduct.Length; ch++)
                                     {
-                                        if (strRequiredPath[ch] != str[ch])
+                                        if (strRequiredProduct[ch] != str[ch])
                                         {
                                             break;
                                         }
 
-                                        if (ch + 1 == strRequiredPath.Length)
+                                        if (ch + 1 == strRequiredProduct.Length)
                                         {
                                             DevicePath.Add(path);
                                             
