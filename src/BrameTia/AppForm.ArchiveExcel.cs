@@ -13,7 +13,7 @@ namespace BrameTia
     public partial class AppForm : Form
     {
         //----------------------------------------------------------------------------------------
-        // Test_Excel
+        // Measurement archive to Excel
         //----------------------------------------------------------------------------------------
 
         private void SaveDataExcel_Click_(object sender, EventArgs e)

@@ -9,7 +9,7 @@ namespace BrameTia
 {
     public partial class AppForm : Form
     {
-        #region To WeightMain
+        #region Processing End
 
         // Normalize
         private void ChangeEndProcessing()
